@@ -1,0 +1,33 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Web;
+
+namespace PelsaNex.Services
+{
+    public class PdfService
+    {
+
+        public static Tuple<MemoryStream, String> getPdf(String id)
+        {
+            string pathDirectory = ConfigurationManager.AppSettings["PathCarpetaNormasCompletas"].ToString();
+            long id_normativa = long.Parse(id);
+            int folder1 = (int)(id_normativa % 20);
+            String file = folder1 + ".pdf";
+            id_normativa = id_normativa / 20;
+            int folder2 = (int)(id_normativa % 20);
+            string carpeta1 = folder2.ToString();
+            id_normativa = id_normativa / 20;
+            int folder3 = (int)(id_normativa % 20);
+            string carpeta2 = folder3.ToString();
+            id_normativa = id_normativa / 20;
+            int folder4 = (int)(id_normativa % 20);
+            string carpeta3 = folder4.ToString();
+            string path = pathDirectory + "\\" + carpeta3 + "\\" + carpeta2 + "\\" + carpeta1 + "\\" + file;
+
+            // Devuelve el puntero al pdf y su nombre
+            string pdfName = file;
+            return new Tuple<MemoryStream, string>(new MemoryStream(System.IO.File.ReadAllBytes(@path)), pdfName);
+        }
+    }
+}

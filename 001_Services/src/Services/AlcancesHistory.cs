@@ -1,0 +1,9 @@
+namespace PelsaNex.Services
+{
+    public class AlcancesHistory
+    {
+        public string AlcanceType { get; set; }
+
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace PelsaNex.Entities.Alcance
+{
+    public class AlcanceSearchStoredProcedure
+    {
+        public String IDPais { get; set; }
+    }
+}

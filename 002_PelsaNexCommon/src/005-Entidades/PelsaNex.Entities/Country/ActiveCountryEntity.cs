@@ -1,0 +1,8 @@
+namespace PelsaNex.Entities.Country
+{
+    public class ActiveCountryEntity
+    {
+        public string Country { get; set; }
+        public string IDUsuarioPais { get; set; }
+    }
+}

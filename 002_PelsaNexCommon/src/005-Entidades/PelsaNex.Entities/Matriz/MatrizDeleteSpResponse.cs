@@ -1,0 +1,9 @@
+using System;
+
+namespace PelsaNex.Entities.Matriz
+{
+    public class MatrizDeleteSpResponse
+    {
+        public String Error { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace PelsaNex.Entities.Matriz
+{
+    public class MatrizPostSpResponse
+    {
+        public Int32 IDMatriz { get; set; }
+        public Int32 IDPlanta { get; set; }
+        public Int32 IDTipoMatriz { get; set; }
+        public String FechaInicio { get; set; }
+        public String FechaCierre { get; set; }
+        public String Error { get; set; }
+    }
+}

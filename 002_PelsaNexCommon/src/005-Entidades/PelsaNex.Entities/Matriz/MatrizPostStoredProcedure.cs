@@ -1,0 +1,13 @@
+using System;
+
+namespace PelsaNex.Entities.Matriz
+{
+    public class MatrizPostStoredProcedure
+    {
+        public Int32 IDPlanta { get; set; }
+        public Int32 IDTipoMatriz { get; set; }
+        public String FechaInicio { get; set; }
+        public String FechaCierre { get; set; }
+        public String User { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.Normas
+{
+    public class FindNormaMatrizStoredProcedure
+    {
+        public int idNormaMatriz { get; set; }
+    }
+}

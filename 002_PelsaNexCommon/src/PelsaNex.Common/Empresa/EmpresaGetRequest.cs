@@ -1,0 +1,7 @@
+namespace PelsaNex.Models.Empresa
+{
+    public class EmpresaGetRequest
+    {
+        public string IDEmpresa { get; set; }
+    }
+}

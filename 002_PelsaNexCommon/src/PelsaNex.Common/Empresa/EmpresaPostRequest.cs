@@ -1,0 +1,8 @@
+namespace PelsaNex.Models.Empresa
+{
+    public class EmpresaPostRequest
+    {
+        public string Empresa { get; set; } = string.Empty;
+        public string Logo { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Models
+{
+    public class GetUserCountryStoredProcedure
+    {
+        public string User { get; set; }
+    }
+}

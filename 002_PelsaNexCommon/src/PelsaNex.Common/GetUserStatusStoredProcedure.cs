@@ -1,0 +1,7 @@
+namespace PelsaNex.Models
+{
+    public class GetUserStatusStoredProcedure
+    {
+        public string Uuid {get; set;}
+    }
+}

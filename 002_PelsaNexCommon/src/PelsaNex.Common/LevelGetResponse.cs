@@ -1,0 +1,7 @@
+namespace PelsaNex.Models
+{
+    public class LevelGetResponse
+    {
+        public ResponseModel Data { get; set; }
+    }
+}

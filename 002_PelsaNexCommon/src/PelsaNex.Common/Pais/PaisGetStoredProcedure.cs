@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.Pais
+{
+    public class PaisGetStoredProcedure
+    {
+        public string IDPais { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace PelsaNex.Entities.Pais
+{
+    public class PaisSearchStoredProcedure
+    {
+        public string IDPais { get; set; }
+        public string Pais { get; set;}
+        public string NombreCompleto { get; set;}
+        public int Niveles { get; set; }
+        public string Nivel2 { get; set; }
+        public string Nivel3 { get; set; }
+        public string Nivel4 { get; set; }
+        public string Nivel2P { get; set; }
+        public string Nivel3P { get; set; }
+        public string Nivel4P { get; set; }
+        public int Pagina { get; set; } = 1;
+        public int PaginaResultados { get; set; } = 10;
+    }
+}

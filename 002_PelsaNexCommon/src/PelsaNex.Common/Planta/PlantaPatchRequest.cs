@@ -1,0 +1,8 @@
+namespace PelsaNex.Models.Planta
+{
+    public class PlantaPatchRequest
+    {
+        public string Planta { get; set; }
+        public string Direccion { get; set; }
+    }
+}

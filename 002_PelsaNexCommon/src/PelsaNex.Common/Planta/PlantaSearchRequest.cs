@@ -1,0 +1,17 @@
+namespace PelsaNex.Models.Planta
+{
+    public class PlantaSearchRequest
+    {
+        public string IDPlanta { get; set; } = string.Empty;
+
+        public string IDEmpresa { get; set; } = string.Empty;
+
+        public string Planta { get; set; } = string.Empty;
+
+        public string Direccion { get; set; } = string.Empty;
+
+        public int Pagina { get; set; } = 1;
+        
+        public int PaginaResultados { get; set; } = 10;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.PlantaMunicipio
+{
+    public class PlantaMunicipioFindStoredProcedure
+    {
+        public int IDPlantaMunicipio { get; set; }
+    }
+}

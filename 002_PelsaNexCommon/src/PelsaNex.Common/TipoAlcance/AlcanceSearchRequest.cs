@@ -1,0 +1,7 @@
+namespace PelsaNex.Models.TipoAlcance
+{
+    public class AlcanceSearchRequest
+    {
+        public string IDPais { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Models.TipoNorma
+{
+    public class TipoNormaSearchRequest
+    {
+        public string IDPais { get; set; }
+    }
+}

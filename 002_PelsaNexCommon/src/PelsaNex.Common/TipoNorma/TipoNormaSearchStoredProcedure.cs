@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.TipoNorma
+{
+    public class TipoNormaSearchStoredProcedure
+    {
+        public string IDPais { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.User
+{
+    public class GetUserBySubjectSqlRequest
+    {
+        public string Subject { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelsaNex.Entities.User
+{
+    public class UsuarioPaisGetStoredProcedure
+    {
+        public string IDUsuarioPais { get; set; }
+    }
+}
