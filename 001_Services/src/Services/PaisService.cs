@@ -2,7 +2,6 @@ using PelsaNex.Entities;
 using PelsaNex.Entities.Pais;
 using PelsaNex.Models;
 using PelsaNex.Models.Pais;
-using PelsaNex.Models.PaisAlcance;
 using PelsaNex.Repositories;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +10,12 @@ namespace PelsaNex.Services
 {
     public class PaisService
     {
+        public static List<ResponseModel> GetCountries()
+        {
+            var list = PaisRepository.GetCountries();
+            return list;
+        }
+
         /**
          * <summary>Busca todas los países y la convierte en objeto a mandar al front.</summary>
          * 
@@ -25,6 +30,12 @@ namespace PelsaNex.Services
             int count = PaisRepository.SearchCount(request, uuid);
 
             return GenericSearchService.MakeResponse(request, result.ToList<object>(), count);
+        }
+
+        public static PaisEntity FindOne(string idPais)
+        {
+            var entity = PaisRepository.FindOne(idPais);
+            return entity;
         }
     }
 }

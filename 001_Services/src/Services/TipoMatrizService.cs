@@ -4,7 +4,6 @@ using PelsaNex.Entities;
 using PelsaNex.Entities.Planta;
 using PelsaNex.Models;
 using PelsaNex.Models.Planta;
-using PelsaNex.Models.PlantaAlcance;
 using PelsaNex.Models.TipoMatriz;
 using PelsaNex.Repositories;
 using PelsaNex.Services;

@@ -58,7 +58,7 @@ namespace PelsaNex.Repositories
             }
             else if(dynamicType == typeof(string))
             {
-                idTema = request.IDTema;
+                idTema = (string)request.IDTema;
             }
             
             var storedProcedure = new TemasPostStoredProcedure()

@@ -3,10 +3,10 @@ using System.Linq;
 
 namespace PelsaNex.Converters
 {
-    public class ConvertObjectTo
+    public static class ConvertObjectTo
     {
         public static Dictionary<string,string> ObjectToDictionary(
-            object arg)
+            this object arg)
         {
             if (arg == null)
             {

@@ -9,7 +9,6 @@ using PelsaNex.Entities.User;
 using PelsaNex.Helpers;
 using PelsaNex.Models;
 using PelsaNex.Models.Empresa;
-using PelsaNex.Models.NormaMatriz;
 using PelsaNex.Models.Normas;
 using PelsaNex.Models.Obligaciones;
 using PelsaNex.Models.PlantaTemas;
@@ -202,7 +201,7 @@ namespace PelsaNex.Services
             }
         }
 
-        public static object ImportNormas(string uuid, string idMatriz, string idNormaBase, string idTema)
+        public static dynamic ImportNormas(string uuid, string idMatriz, string idNormaBase, string idTema)
         {
             try
             {
@@ -349,7 +348,7 @@ namespace PelsaNex.Services
             return alcanceUniqueId;
         }
 
-        public static Object FindOneByNormaMatriz(string idNormaMatriz)
+        public static dynamic FindOneByNormaMatriz(string idNormaMatriz)
         {
             try
             {
@@ -367,7 +366,7 @@ namespace PelsaNex.Services
             }
         }
 
-        public static Object DisableNorma(string uuid, string idNormaMatriz)
+        public static dynamic DisableNorma(string uuid, string idNormaMatriz)
         {
             try
             {
@@ -377,7 +376,7 @@ namespace PelsaNex.Services
                 if (UsuarioRepository.FindUserPais(norma.IDUsuarioPais).IDUsuario != user.Id)
                     return ResponseHelper.error(MessageHelper.ERROR_AUTH_FAILED, null, HttpStatusCode.Unauthorized);
 
-                NormaMatrizEntity normaMatriz = NormasRepository.DisableNorma(user.Id, int.Parse(idNormaMatriz));
+                bool normaMatriz = NormasRepository.DisableNorma(user.Id, int.Parse(idNormaMatriz));
                 return normaMatriz;
             }
             catch (QueryException ex)
@@ -390,7 +389,7 @@ namespace PelsaNex.Services
             }
         }
 
-        public static Object DisableObligacion(string uuid, string idNormaMatriz, string idObligacion)
+        public static dynamic DisableObligacion(string uuid, string idNormaMatriz, string idObligacion)
         {
             try
             {

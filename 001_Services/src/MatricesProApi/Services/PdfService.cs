@@ -23,7 +23,7 @@ namespace PelsaNex.Services
             id_normativa = id_normativa / 20;
             int folder4 = (int)(id_normativa % 20);
             string carpeta3 = folder4.ToString();
-            string path = pathDirectory + "\\" + carpeta3 + "\\" + carpeta2 + "\\" + carpeta1 + "\\" + file;
+            string path = Path.Combine(pathDirectory, carpeta3, carpeta2, carpeta1, file);
 
             // Devuelve el puntero al pdf y su nombre
             string pdfName = file;

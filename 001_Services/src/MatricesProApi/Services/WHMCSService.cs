@@ -1,4 +1,3 @@
-using Leg.Models;
 using PelsaNex.Entities.Country;
 using PelsaNex.Entities.User;
 using PelsaNex.Helpers;

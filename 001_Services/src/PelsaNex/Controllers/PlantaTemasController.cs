@@ -1,10 +1,8 @@
 using PelsaNex.Controllers.ControllerBase;
-using PelsaNex.Entities.StandardErrors;
 using PelsaNex.Helpers;
 using PelsaNex.Models.Matriz;
 using PelsaNex.Services;
 using PelsaNex.ConnectionDB;
-using PelsaNex.Entities.General;
 using PelsaNex.Entities.Matriz;
 using PelsaNex.Models.PlantaTemas;
 using Serilog;

@@ -1,8 +1,5 @@
 using PelsaNex.ConnectionDB;
 using PelsaNex.Controllers.ControllerBase;
-using PelsaNex.Entities.General;
-using PelsaNex.Entities.StandardErrors;
-using PelsaNex.Entities.Subscription;
 using PelsaNex.Entities.User;
 using PelsaNex.Helpers;
 using PelsaNex.Models;
@@ -34,7 +31,7 @@ namespace PelsaNex.Controllers
 
         [HttpGet]
         [Route("api/user-products")]
-        public WhmcsClientsProductsResponseModel GetProducts([FromBody] RequestModel request)
+        public object GetProducts([FromBody] RequestModel request)
         {
             var jwt = this.auth();
             if (jwt == null)
@@ -47,7 +44,7 @@ namespace PelsaNex.Controllers
 
         [HttpPost]
         [Route("api/user-activation")]
-        public HttpResponseMessage ActivateUser([FromBody] RegisterUserModel request)
+        public object ActivateUser([FromBody] RegisterUserModel request)
         {
             var authToken = GetToken();
 

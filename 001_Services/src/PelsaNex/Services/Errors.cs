@@ -1,5 +1,4 @@
 using PelsaNex.Entities.Matriz;
-using PelsaNex.Validations;
 using Serilog;
 using System;
 using System.Web;

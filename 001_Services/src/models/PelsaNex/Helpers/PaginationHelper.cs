@@ -7,7 +7,7 @@ namespace PelsaNex.Helpers
     {
         public static int DEFAULT_PAGE_SIZE = 15;
         public static int MAX_PAGE_SIZE = 100;
-        public static object GetMaxPage(int pageSize, int results)
+        public static int GetMaxPage(int pageSize, int results)
         {
             return results > pageSize ? (int)Math.Ceiling((float)results / (float)pageSize) : 1;
         }

@@ -2,7 +2,6 @@ using PelsaNex.Controllers.ControllerBase;
 using PelsaNex.Helpers;
 using PelsaNex.Models.Normas;
 using PelsaNex.Models.Obligaciones;
-using PelsaNex.Models.Usuario;
 using PelsaNex.Services;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="PelsaNex.BuscadorGlobal" Language="C#" %>
