@@ -49,7 +49,7 @@ namespace PelsaNex.Controllers
         {
             I("GetListaAlcances");
 
-            string idPais = request.IDPais;
+            string idPais = request?.IDPais;
             if (string.IsNullOrEmpty(idPais)) { return Request.CreateResponse<string>(HttpStatusCode.BadRequest, "Faltan el dato Nombre Pais"); }
             var alcances = AlcanceService.GetListaAlcances(idPais);
             return Request.CreateResponse(HttpStatusCode.OK, alcances);
