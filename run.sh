@@ -59,11 +59,16 @@ start_database() {
 start() {
     dotnet build "$WEB/PelsaNex.csproj" -nologo -v q -clp:ErrorsOnly
     dotnet build "$ROOT/stubs/sqlserver/SqlServerStandIn.csproj" -nologo -v q -clp:ErrorsOnly -o "$RUN/stubs/sqlserver"
+    dotnet build "$ROOT/stubs/whmcs/WhmcsStandIn.csproj" -nologo -v q -clp:ErrorsOnly -o "$RUN/stubs/whmcs"
     mkdir -p "$RUN/tmp" "$RUN/nginx" "$RUN/normas" "$RUN/adjuntos" "$RUN/adjuntos-normas"
     start_database
     dotnet "$RUN/stubs/sqlserver/SqlServerStandIn.dll" 14330 "Host=127.0.0.1;Port=$PG_PORT;Username=postgres;Database=matricespro" > "$RUN/sqlserver.log" 2>&1 &
     PIDS+=($!)
     wait_for_port 14330
+    # Identifier and secret as in Web.config (WhmcsIdentifier, WhmcsSecret).
+    dotnet "$RUN/stubs/whmcs/WhmcsStandIn.dll" 8091 pelsanex pelsanex > "$RUN/whmcs.log" 2>&1 &
+    PIDS+=($!)
+    wait_for_port 8091
     sed "s|@WEB@|$WEB|; s|@RUN@|$RUN|g" "$ROOT/nginx.conf" > "$RUN/nginx/nginx.conf"
     nginx -c "$RUN/nginx/nginx.conf" -p "$RUN/nginx" &
     PIDS+=($!)

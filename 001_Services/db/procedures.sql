@@ -68,3 +68,170 @@ RETURNS TABLE ("Id" text, "Nombre" text, "Abreviatura" text, "Region" text, "Pro
       AND (NULLIF(idmunicipio, '') IS NULL OR o.id_municipio = idmunicipio::int)
     ORDER BY o.nombre
 $$;
+
+-- Países y niveles (PaisController, LevelController)
+
+CREATE FUNCTION mp_get_pais(idpais text DEFAULT NULL)
+RETURNS TABLE ("IDPais" text, "Pais" text, "NombreCompleto" text, "Niveles" text, "Nivel2" text, "Nivel3" text,
+               "Nivel4" text, "Nivel2P" text, "Nivel3P" text, "Nivel4P" text) LANGUAGE sql AS $$
+    SELECT id_pais::text, nombre, nombre_completo, niveles::text, nivel2, nivel3, nivel4, nivel2p, nivel3p, nivel4p
+    FROM pais WHERE id_pais::text = idpais
+$$;
+
+-- Los filtros de búsqueda de países; Nivel2..Nivel4P llegan si el cliente los manda, y no filtran.
+CREATE FUNCTION mp_get_paises_filtro(idpais text, pais text, nombrecompleto text, niveles text)
+RETURNS SETOF pais LANGUAGE sql AS $$
+    SELECT * FROM pais p
+    WHERE (NULLIF($1, '') IS NULL OR p.id_pais::text = $1)
+      AND (NULLIF($2, '') IS NULL OR p.nombre ILIKE '%' || $2 || '%')
+      AND (NULLIF($3, '') IS NULL OR p.nombre_completo ILIKE '%' || $3 || '%')
+      AND (COALESCE(NULLIF($4, ''), '0') = '0' OR p.niveles = $4::int)
+$$;
+
+CREATE FUNCTION mp_get_paises(idpais text DEFAULT NULL, pais text DEFAULT NULL, nombrecompleto text DEFAULT NULL,
+                              niveles text DEFAULT NULL, nivel2 text DEFAULT NULL, nivel3 text DEFAULT NULL,
+                              nivel4 text DEFAULT NULL, nivel2p text DEFAULT NULL, nivel3p text DEFAULT NULL,
+                              nivel4p text DEFAULT NULL, pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDPais" text, "Pais" text, "NombreCompleto" text, "Niveles" text, "Nivel2" text, "Nivel3" text,
+               "Nivel4" text, "Nivel2P" text, "Nivel3P" text, "Nivel4P" text) LANGUAGE sql AS $$
+    SELECT f.id_pais::text, f.nombre, f.nombre_completo, f.niveles::text, f.nivel2, f.nivel3, f.nivel4, f.nivel2p, f.nivel3p, f.nivel4p
+    FROM mp_get_paises_filtro(idpais, pais, nombrecompleto, niveles) f
+    ORDER BY f.id_pais
+    LIMIT paginaresultados::int OFFSET (pagina::int - 1) * paginaresultados::int
+$$;
+
+CREATE FUNCTION mp_get_paises_count(idpais text DEFAULT NULL, pais text DEFAULT NULL, nombrecompleto text DEFAULT NULL,
+                                    niveles text DEFAULT NULL, nivel2 text DEFAULT NULL, nivel3 text DEFAULT NULL,
+                                    nivel4 text DEFAULT NULL, nivel2p text DEFAULT NULL, nivel3p text DEFAULT NULL,
+                                    nivel4p text DEFAULT NULL, pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_get_paises_filtro(idpais, pais, nombrecompleto, niveles)
+$$;
+
+-- Niveles por id (0 = todos en el nivel 2).
+CREATE FUNCTION mp_get_level_2(idpais text DEFAULT NULL, idnivel2 text DEFAULT '0')
+RETURNS TABLE ("Id" text, "Nombre" text) LANGUAGE sql AS $$
+    SELECT r.id_region::text, r.nombre FROM region r JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 4 AND (idnivel2 = '0' OR r.id_region::text = idnivel2)
+    UNION ALL
+    SELECT v.id_provincia::text, v.nombre FROM provincia v JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 3 AND (idnivel2 = '0' OR v.id_provincia::text = idnivel2)
+    ORDER BY 2
+$$;
+
+CREATE FUNCTION mp_get_level_3(idpais text DEFAULT NULL, idnivel2 text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "Nombre" text) LANGUAGE sql AS $$
+    SELECT v.id_provincia::text, v.nombre FROM provincia v JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 4 AND v.id_region::text = idnivel2
+    UNION ALL
+    SELECT m.id_municipio::text, m.nombre FROM municipio m JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 3 AND m.id_provincia::text = idnivel2
+    ORDER BY 2
+$$;
+
+CREATE FUNCTION mp_get_level_4(idpais text DEFAULT NULL, idnivel3 text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "Nombre" text) LANGUAGE sql AS $$
+    SELECT m.id_municipio::text, m.nombre FROM municipio m JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 4 AND m.id_provincia::text = idnivel3
+    ORDER BY 2
+$$;
+
+CREATE FUNCTION mp_find_one_level_3(idpais text DEFAULT NULL, idnivel3 text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "Nombre" text) LANGUAGE sql AS $$
+    SELECT v.id_provincia::text, v.nombre FROM provincia v JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 4 AND v.id_provincia::text = idnivel3
+    UNION ALL
+    SELECT m.id_municipio::text, m.nombre FROM municipio m JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 3 AND m.id_municipio::text = idnivel3
+$$;
+
+CREATE FUNCTION mp_find_one_level_4(idpais text DEFAULT NULL, idnivel4 text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "Nombre" text) LANGUAGE sql AS $$
+    SELECT m.id_municipio::text, m.nombre FROM municipio m JOIN pais p USING (id_pais)
+    WHERE p.id_pais::text = idpais AND p.niveles = 4 AND m.id_municipio::text = idnivel4
+$$;
+
+-- Usuarios, acceso y plan (WHMCSController, ApiControllerBase.auth). El usuario es el id de cliente de
+-- facturación (id_usuario); el token trae su uuid.
+
+CREATE FUNCTION mp_create_user_matrices(user_id text DEFAULT NULL, email text DEFAULT NULL, first_name text DEFAULT NULL,
+                                        last_name text DEFAULT NULL, uuid text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "Status" text) LANGUAGE sql AS $$
+    INSERT INTO usuario (uuid, user_id, email, nombres, apellido)
+    VALUES ($5, NULLIF($1, ''), $2, $3, $4)
+    ON CONFLICT (uuid) DO UPDATE SET user_id = EXCLUDED.user_id, email = EXCLUDED.email,
+        nombres = EXCLUDED.nombres, apellido = EXCLUDED.apellido
+    RETURNING usuario.uuid, 'OK'
+$$;
+
+CREATE FUNCTION mp_get_id_usuario_externo(uuid text DEFAULT NULL)
+RETURNS TABLE ("Id" text) LANGUAGE sql AS $$
+    SELECT u.id_usuario FROM usuario u WHERE u.uuid = $1 AND u.id_usuario IS NOT NULL
+$$;
+
+CREATE FUNCTION mp_put_usuario_externo(uuid text DEFAULT NULL, id text DEFAULT NULL, email text DEFAULT NULL)
+RETURNS TABLE ("Id" text) LANGUAGE sql AS $$
+    INSERT INTO usuario (uuid, id_usuario, email) VALUES ($1, $2, $3)
+    ON CONFLICT (uuid) DO UPDATE SET id_usuario = EXCLUDED.id_usuario, email = COALESCE(usuario.email, EXCLUDED.email)
+    RETURNING usuario.id_usuario
+$$;
+
+CREATE FUNCTION mp_set_user_country("user" text DEFAULT NULL, pais text DEFAULT NULL, debaja text DEFAULT '0',
+                                    idpais text DEFAULT '0')
+RETURNS TABLE ("Status" text, "IDUsuarioPais" text, "Error" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_pais int;
+    v_id int;
+BEGIN
+    SELECT p.id_pais INTO v_pais FROM pais p
+    WHERE p.id_pais::text = mp_set_user_country.idpais OR p.nombre = mp_set_user_country.pais;
+    IF v_pais IS NULL THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, 'unknown country'::text;
+        RETURN;
+    END IF;
+    INSERT INTO usuario_pais AS up (id_usuario, id_pais, de_baja) VALUES ("user", v_pais, debaja = '1')
+    ON CONFLICT (id_usuario, id_pais) DO UPDATE SET de_baja = EXCLUDED.de_baja
+    RETURNING up.id_usuario_pais INTO v_id;
+    RETURN QUERY SELECT CASE WHEN debaja = '1' THEN 'inactive' ELSE 'active' END, v_id::text, NULL::text;
+END
+$$;
+
+CREATE FUNCTION mp_get_user_country("user" text DEFAULT NULL)
+RETURNS TABLE ("IDPais" text, "IDUsuarioPais" text, "Pais" text, "DeBaja" boolean) LANGUAGE sql AS $$
+    SELECT up.id_pais::text, up.id_usuario_pais::text, p.nombre, up.de_baja
+    FROM usuario_pais up JOIN pais p USING (id_pais)
+    WHERE up.id_usuario = $1 ORDER BY up.id_usuario_pais
+$$;
+
+CREATE FUNCTION mp_get_user_status(uuid text DEFAULT NULL)
+RETURNS TABLE ("Status" text) LANGUAGE sql AS $$
+    SELECT CASE WHEN EXISTS (
+        SELECT 1 FROM usuario u JOIN usuario_pais up USING (id_usuario)
+        WHERE u.uuid = $1 AND NOT u.de_baja AND NOT up.de_baja
+    ) THEN 'active' ELSE 'inactive' END
+$$;
+
+CREATE FUNCTION mp_get_user_pais(idusuariopais text DEFAULT NULL)
+RETURNS TABLE ("IDUsuarioPais" text, "IDPais" text, "IDUsuario" text, "DeBaja" boolean) LANGUAGE sql AS $$
+    SELECT up.id_usuario_pais::text, up.id_pais::text, up.id_usuario, up.de_baja
+    FROM usuario_pais up WHERE up.id_usuario_pais::text = $1
+$$;
+
+CREATE FUNCTION mp_get_user_by_subject(subject text DEFAULT NULL)
+RETURNS TABLE ("IDUsuario" text, "Nombres" text, "Apellido" text, "Mail" text, "DeBaja" boolean) LANGUAGE sql AS $$
+    SELECT u.id_usuario, u.nombres, u.apellido, u.email, u.de_baja FROM usuario u WHERE u.uuid = $1
+$$;
+
+-- Cuántas matrices y municipios de planta tiene el usuario en ese país.
+CREATE FUNCTION mp_get_user_plan_status(userid text DEFAULT NULL, country text DEFAULT NULL)
+RETURNS TABLE ("MatrizUsed" text, "MunicipioUsed" text) LANGUAGE sql AS $$
+    WITH plantas AS (
+        SELECT pl.id_planta FROM planta pl
+        JOIN empresa e USING (id_empresa)
+        JOIN usuario_pais up USING (id_usuario_pais)
+        JOIN pais p ON p.id_pais = up.id_pais
+        WHERE up.id_usuario = $1 AND p.nombre = $2 AND NOT pl.eliminado AND NOT e.eliminado
+    )
+    SELECT (SELECT count(*) FROM matriz m WHERE NOT m.eliminado AND m.id_planta IN (SELECT id_planta FROM plantas))::text,
+           (SELECT count(*) FROM planta_municipio pm WHERE pm.id_planta IN (SELECT id_planta FROM plantas))::text
+$$;

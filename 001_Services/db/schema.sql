@@ -69,6 +69,7 @@ CREATE TABLE obligacion_base (
 CREATE TABLE usuario (
     uuid text PRIMARY KEY,
     id_usuario text UNIQUE,
+    user_id text,
     email text,
     nombres text,
     apellido text,

@@ -190,7 +190,8 @@ class TdsSession
             return Error($"Invalid procedure or parameter name in '{procedure}'", procedure);
         }
 
-        var sql = $"SELECT * FROM {procedure}({string.Join(", ", parameters.Select((x, i) => $"{x.Item1} := ${i + 1}"))})";
+        // Quoted in lower case, as PostgreSQL folds unquoted names, so that names such as User (a keyword) pass too.
+        var sql = $"SELECT * FROM \"{procedure.ToLowerInvariant()}\"({string.Join(", ", parameters.Select((x, i) => $"\"{x.Item1.ToLowerInvariant()}\" := ${i + 1}"))})";
         try
         {
             await using var command = database.CreateCommand(sql);

@@ -14,10 +14,10 @@ namespace PelsaNex.Tests
         private static readonly HttpClient client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:8080/") };
 
         // A bearer token is any JWT whose subject is the user (the API does not check signatures).
-        public static string Token(string subject)
+        public static string Token(string subject, string id = null)
         {
             string Part(object o) => Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(o))).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-            return Part(new { alg = "none", typ = "JWT" }) + "." + Part(new { sub = subject, jti = subject }) + ".";
+            return Part(new { alg = "none", typ = "JWT" }) + "." + Part(new { sub = subject, jti = id ?? subject }) + ".";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string token = null, object body = null, string subEmail = null)

@@ -100,11 +100,12 @@ namespace PelsaNex.Services
                     if (matrizDataPlan != null)
                     {
                         userPlanResult.MatricesContratadas += matrizDataPlan.qty;
-                        
+                        userPlanResult.MatricesDisponibles += matrizDataPlan.qty;
                     }
                     if (municipioDataPlan != null)
                     {
                         userPlanResult.MunicipiosContratado += municipioDataPlan.qty;
+                        userPlanResult.MunicipiosDisponibles += municipioDataPlan.qty;
                     }
                 }
                 else
