@@ -235,3 +235,179 @@ RETURNS TABLE ("MatrizUsed" text, "MunicipioUsed" text) LANGUAGE sql AS $$
     SELECT (SELECT count(*) FROM matriz m WHERE NOT m.eliminado AND m.id_planta IN (SELECT id_planta FROM plantas))::text,
            (SELECT count(*) FROM planta_municipio pm WHERE pm.id_planta IN (SELECT id_planta FROM plantas))::text
 $$;
+
+-- Empresas y plantas (EmpresaController, PlantaController, AlcanceController). User es el uuid del token:
+-- cada uno ve y cambia solo las empresas de sus países.
+
+CREATE FUNCTION mp_empresas_de(uuid text)
+RETURNS SETOF empresa LANGUAGE sql AS $$
+    SELECT e.* FROM empresa e
+    JOIN usuario_pais up USING (id_usuario_pais)
+    JOIN usuario u ON u.id_usuario = up.id_usuario
+    WHERE u.uuid = $1 AND NOT e.eliminado AND NOT up.de_baja
+$$;
+
+CREATE FUNCTION mp_plantas_de(uuid text)
+RETURNS SETOF planta LANGUAGE sql AS $$
+    SELECT p.* FROM planta p JOIN mp_empresas_de($1) e USING (id_empresa) WHERE NOT p.eliminado
+$$;
+
+CREATE FUNCTION mp_get_empresas("user" text DEFAULT NULL, idempresa text DEFAULT NULL, empresa text DEFAULT NULL,
+                                pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDEmpresa" text, "Empresa" text, "IDUsuarioPais" text, "Logo" text) LANGUAGE sql AS $$
+    SELECT e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo FROM mp_empresas_de($1) e
+    WHERE (NULLIF($2, '') IS NULL OR e.id_empresa::text = $2) AND (NULLIF($3, '') IS NULL OR e.nombre ILIKE '%' || $3 || '%')
+    ORDER BY e.id_empresa
+    LIMIT $5::int OFFSET ($4::int - 1) * $5::int
+$$;
+
+CREATE FUNCTION mp_get_empresas_count("user" text DEFAULT NULL, idempresa text DEFAULT NULL, empresa text DEFAULT NULL,
+                                      pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_empresas_de($1) e
+    WHERE (NULLIF($2, '') IS NULL OR e.id_empresa::text = $2) AND (NULLIF($3, '') IS NULL OR e.nombre ILIKE '%' || $3 || '%')
+$$;
+
+CREATE FUNCTION mp_get_empresa(idempresa text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDEmpresa" text, "Empresa" text, "IDUsuarioPais" text, "Logo" text) LANGUAGE sql AS $$
+    SELECT e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo FROM mp_empresas_de($2) e WHERE e.id_empresa::text = $1
+$$;
+
+-- La empresa nueva queda en el primer país activo del usuario.
+CREATE FUNCTION mp_create_empresa(empresa text DEFAULT NULL, "user" text DEFAULT NULL, logo text DEFAULT '')
+RETURNS TABLE ("IDEmpresa" text, "Empresa" text, "IDUsuarioPais" text, "Logo" text) LANGUAGE sql AS $$
+    INSERT INTO empresa AS e (id_usuario_pais, nombre, logo)
+    SELECT up.id_usuario_pais, $1, COALESCE($3, '')
+    FROM usuario_pais up JOIN usuario u USING (id_usuario)
+    WHERE u.uuid = $2 AND NOT up.de_baja
+    ORDER BY up.id_usuario_pais LIMIT 1
+    RETURNING e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo
+$$;
+
+CREATE FUNCTION mp_update_empresa(idempresa text DEFAULT NULL, empresa text DEFAULT NULL, logo text DEFAULT NULL)
+RETURNS TABLE ("IDEmpresa" text, "Empresa" text, "IDUsuarioPais" text, "Logo" text) LANGUAGE sql AS $$
+    UPDATE empresa e SET nombre = COALESCE(NULLIF($2, ''), e.nombre), logo = COALESCE($3, e.logo)
+    WHERE e.id_empresa::text = $1 AND NOT e.eliminado
+    RETURNING e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo
+$$;
+
+-- Sin fila: borrada.
+CREATE FUNCTION mp_delete_empresa(idempresa text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDEmpresa" text) LANGUAGE sql AS $$
+    WITH borrada AS (
+        UPDATE empresa e SET eliminado = true WHERE e.id_empresa IN (SELECT id_empresa FROM mp_empresas_de($2)) AND e.id_empresa::text = $1
+        RETURNING e.id_empresa
+    )
+    SELECT $1 WHERE NOT EXISTS (SELECT 1 FROM borrada)
+$$;
+
+CREATE FUNCTION mp_get_plantas(idplanta text DEFAULT NULL, idempresa text DEFAULT NULL, planta text DEFAULT NULL,
+                               direccion text DEFAULT NULL, "user" text DEFAULT NULL, pagina text DEFAULT '1',
+                               paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDPlanta" text, "IDEmpresa" text, "Planta" text, "Direccion" text) LANGUAGE sql AS $$
+    SELECT p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion FROM mp_plantas_de($5) p
+    WHERE (NULLIF($1, '') IS NULL OR p.id_planta::text = $1) AND (NULLIF($2, '') IS NULL OR p.id_empresa::text = $2)
+      AND (NULLIF($3, '') IS NULL OR p.nombre ILIKE '%' || $3 || '%') AND (NULLIF($4, '') IS NULL OR p.direccion ILIKE '%' || $4 || '%')
+    ORDER BY p.id_planta
+    LIMIT $7::int OFFSET ($6::int - 1) * $7::int
+$$;
+
+CREATE FUNCTION mp_get_plantas_count(idplanta text DEFAULT NULL, idempresa text DEFAULT NULL, planta text DEFAULT NULL,
+                                     direccion text DEFAULT NULL, "user" text DEFAULT NULL, pagina text DEFAULT NULL,
+                                     paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_plantas_de($5) p
+    WHERE (NULLIF($1, '') IS NULL OR p.id_planta::text = $1) AND (NULLIF($2, '') IS NULL OR p.id_empresa::text = $2)
+      AND (NULLIF($3, '') IS NULL OR p.nombre ILIKE '%' || $3 || '%') AND (NULLIF($4, '') IS NULL OR p.direccion ILIKE '%' || $4 || '%')
+$$;
+
+CREATE FUNCTION mp_get_planta(idplanta text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlanta" text, "IDEmpresa" text, "Planta" text, "Direccion" text) LANGUAGE sql AS $$
+    SELECT p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion FROM mp_plantas_de($2) p WHERE p.id_planta::text = $1
+$$;
+
+CREATE FUNCTION mp_create_planta(idempresa text DEFAULT NULL, planta text DEFAULT NULL, direccion text DEFAULT NULL,
+                                 "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlanta" text, "IDEmpresa" text, "Planta" text, "Direccion" text) LANGUAGE sql AS $$
+    INSERT INTO planta AS p (id_empresa, nombre, direccion)
+    SELECT e.id_empresa, $2, $3 FROM mp_empresas_de($4) e WHERE e.id_empresa::text = $1
+    RETURNING p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion
+$$;
+
+CREATE FUNCTION mp_update_planta(idplanta text DEFAULT NULL, planta text DEFAULT NULL, direccion text DEFAULT NULL,
+                                 "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlanta" text, "IDEmpresa" text, "Planta" text, "Direccion" text) LANGUAGE sql AS $$
+    UPDATE planta p SET nombre = COALESCE(NULLIF($2, ''), p.nombre), direccion = COALESCE(NULLIF($3, ''), p.direccion)
+    WHERE p.id_planta IN (SELECT id_planta FROM mp_plantas_de($4)) AND p.id_planta::text = $1
+    RETURNING p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion
+$$;
+
+-- Sin fila: borrada.
+CREATE FUNCTION mp_delete_planta(idplanta text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlanta" text) LANGUAGE sql AS $$
+    WITH borrada AS (
+        UPDATE planta p SET eliminado = true WHERE p.id_planta IN (SELECT id_planta FROM mp_plantas_de($2)) AND p.id_planta::text = $1
+        RETURNING p.id_planta
+    )
+    SELECT $1 WHERE NOT EXISTS (SELECT 1 FROM borrada)
+$$;
+
+-- Un municipio de la planta: del mismo país que la empresa, y una sola vez.
+CREATE FUNCTION mp_set_planta_municipio(idmunicipio text DEFAULT NULL, idplanta text DEFAULT NULL)
+RETURNS TABLE ("IDPlantaMunicipio" text, "IDPlanta" text, "IDMunicipio" text, "Error" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_id int;
+BEGIN
+    IF NOT EXISTS (
+        SELECT 1 FROM planta p JOIN empresa e USING (id_empresa) JOIN usuario_pais up USING (id_usuario_pais)
+        JOIN municipio m ON m.id_pais = up.id_pais
+        WHERE p.id_planta::text = idplanta AND m.id_municipio::text = idmunicipio
+    ) THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, NULL::text, 'invalid municipio'::text;
+        RETURN;
+    END IF;
+    INSERT INTO planta_municipio (id_planta, id_municipio) VALUES (idplanta::int, idmunicipio::int)
+    ON CONFLICT DO NOTHING RETURNING id_planta_municipio INTO v_id;
+    IF v_id IS NULL THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, NULL::text, 'already exists'::text;
+        RETURN;
+    END IF;
+    RETURN QUERY SELECT v_id::text, idplanta, idmunicipio, NULL::text;
+END
+$$;
+
+-- Los municipios de las plantas, con sus nombres (país de 3 niveles: sin región).
+CREATE FUNCTION mp_planta_municipios()
+RETURNS TABLE ("Municipio" text, "Provincia" text, "Region" text, "Planta" text, "Empresa" text,
+               "IDPlantaMunicipio" text, "IDPlanta" text, "IDMunicipio" text, "IDRegion" text, "IDProvincia" text,
+               "IDPais" text, id_usuario_pais int) LANGUAGE sql AS $$
+    SELECT m.nombre, v.nombre, r.nombre, p.nombre, e.nombre, pm.id_planta_municipio::text, p.id_planta::text,
+           m.id_municipio::text, r.id_region::text, v.id_provincia::text, m.id_pais::text, e.id_usuario_pais
+    FROM planta_municipio pm
+    JOIN planta p USING (id_planta)
+    JOIN empresa e USING (id_empresa)
+    JOIN municipio m USING (id_municipio)
+    JOIN provincia v USING (id_provincia)
+    LEFT JOIN region r ON r.id_region = v.id_region
+    WHERE NOT p.eliminado AND NOT e.eliminado
+    ORDER BY pm.id_planta_municipio
+$$;
+
+CREATE FUNCTION mp_find_planta_muni(idplantamunicipio text DEFAULT NULL)
+RETURNS TABLE ("Municipio" text, "Provincia" text, "Region" text, "Planta" text, "Empresa" text,
+               "IDPlantaMunicipio" text, "IDPlanta" text, "IDMunicipio" text, "IDRegion" text, "IDProvincia" text,
+               "IDPais" text) LANGUAGE sql AS $$
+    SELECT a."Municipio", a."Provincia", a."Region", a."Planta", a."Empresa", a."IDPlantaMunicipio", a."IDPlanta",
+           a."IDMunicipio", a."IDRegion", a."IDProvincia", a."IDPais"
+    FROM mp_planta_municipios() a WHERE a."IDPlantaMunicipio" = $1
+$$;
+
+-- IDPlanta 0: todas las plantas del usuario-país.
+CREATE FUNCTION mp_get_alcance(idusuariopais text DEFAULT NULL, idplanta text DEFAULT '0')
+RETURNS TABLE ("Municipio" text, "Provincia" text, "Region" text, "Planta" text, "Empresa" text,
+               "IDPlantaMunicipio" text, "IDPlanta" text, "IDMunicipio" text, "IDRegion" text, "IDProvincia" text,
+               "IDPais" text) LANGUAGE sql AS $$
+    SELECT a."Municipio", a."Provincia", a."Region", a."Planta", a."Empresa", a."IDPlantaMunicipio", a."IDPlanta",
+           a."IDMunicipio", a."IDRegion", a."IDProvincia", a."IDPais"
+    FROM mp_planta_municipios() a WHERE a.id_usuario_pais::text = $1 AND ($2 = '0' OR a."IDPlanta" = $2)
+$$;

@@ -5,6 +5,9 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
+// One front end at a time: the tests share the hosted API and its database.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PelsaNex.Tests
 {
     // Calls the API that run.sh serves, as its front end does.
