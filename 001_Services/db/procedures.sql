@@ -411,3 +411,201 @@ RETURNS TABLE ("Municipio" text, "Provincia" text, "Region" text, "Planta" text,
            a."IDMunicipio", a."IDRegion", a."IDProvincia", a."IDPais"
     FROM mp_planta_municipios() a WHERE a.id_usuario_pais::text = $1 AND ($2 = '0' OR a."IDPlanta" = $2)
 $$;
+
+-- Matrices y temas (MatrizController, TemasController, PlantaTemasController)
+
+CREATE FUNCTION mp_get_tipo_matriz(pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDTipo" text, "TipoMatriz" text, "Orden" text, "ValorVisualizacion" text) LANGUAGE sql AS $$
+    SELECT id_tipo::text, nombre, orden::text, valor_visualizacion::text FROM tipo_matriz
+    ORDER BY orden LIMIT $2::int OFFSET ($1::int - 1) * $2::int
+$$;
+
+CREATE FUNCTION mp_get_tipo_matriz_count(pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM tipo_matriz
+$$;
+
+CREATE FUNCTION mp_matrices_de(uuid text)
+RETURNS SETOF matriz LANGUAGE sql AS $$
+    SELECT m.* FROM matriz m JOIN mp_plantas_de($1) p USING (id_planta) WHERE NOT m.eliminado
+$$;
+
+-- Filtros: ids (0 = cualquiera), desde FechaInicio y hasta FechaCierre (MM-dd-yyyy).
+CREATE FUNCTION mp_matrices_filtro(idmatriz text, idplanta text, idtipomatriz text, fechainicio text, fechacierre text, uuid text)
+RETURNS SETOF matriz LANGUAGE sql AS $$
+    SELECT m.* FROM mp_matrices_de($6) m
+    WHERE ($1 = '0' OR m.id_matriz::text = $1) AND ($2 = '0' OR m.id_planta::text = $2)
+      AND ($3 = '0' OR m.id_tipo_matriz::text = $3)
+      AND (NULLIF($4, '') IS NULL OR m.fecha_inicio >= to_timestamp($4, 'MM-DD-YYYY'))
+      AND (NULLIF($5, '') IS NULL OR m.fecha_cierre <= to_timestamp($5, 'MM-DD-YYYY'))
+$$;
+
+CREATE FUNCTION mp_get_matrices(idmatriz text DEFAULT '0', idplanta text DEFAULT '0', idtipomatriz text DEFAULT '0',
+                                fechainicio text DEFAULT NULL, fechacierre text DEFAULT NULL, "user" text DEFAULT NULL,
+                                pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDMatriz" text, "IDPlanta" text, "IDTipoMatriz" text, "FechaInicio" timestamp, "FechaCierre" timestamp) LANGUAGE sql AS $$
+    SELECT m.id_matriz::text, m.id_planta::text, m.id_tipo_matriz::text, m.fecha_inicio, m.fecha_cierre
+    FROM mp_matrices_filtro($1, $2, $3, $4, $5, $6) m
+    ORDER BY m.id_matriz LIMIT $8::int OFFSET ($7::int - 1) * $8::int
+$$;
+
+CREATE FUNCTION mp_get_matrices_count(idmatriz text DEFAULT '0', idplanta text DEFAULT '0', idtipomatriz text DEFAULT '0',
+                                      fechainicio text DEFAULT NULL, fechacierre text DEFAULT NULL, "user" text DEFAULT NULL,
+                                      pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_matrices_filtro($1, $2, $3, $4, $5, $6)
+$$;
+
+CREATE FUNCTION mp_find_matriz(idmatriz text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDMatriz" text, "IDPlanta" text, "IDTipoMatriz" text, "FechaInicio" timestamp, "FechaCierre" timestamp) LANGUAGE sql AS $$
+    SELECT m.id_matriz::text, m.id_planta::text, m.id_tipo_matriz::text, m.fecha_inicio, m.fecha_cierre
+    FROM mp_matrices_de($2) m WHERE m.id_matriz::text = $1
+$$;
+
+-- Una planta del usuario, y un tipo de matriz una sola vez por planta.
+CREATE FUNCTION mp_matriz_error(idmatriz int, idplanta text, idtipomatriz text, uuid text)
+RETURNS text LANGUAGE sql AS $$
+    SELECT CASE
+        WHEN NOT EXISTS (SELECT 1 FROM mp_plantas_de($4) p WHERE p.id_planta::text = $2) THEN 'unable to find "planta" relation'
+        WHEN EXISTS (SELECT 1 FROM mp_matrices_de($4) m WHERE m.id_planta::text = $2 AND m.id_tipo_matriz::text = $3
+                     AND m.id_matriz IS DISTINCT FROM $1) THEN '"TipoMatriz" already exists in "planta"'
+    END
+$$;
+
+CREATE FUNCTION mp_create_matriz(idplanta text DEFAULT NULL, idtipomatriz text DEFAULT NULL, fechainicio text DEFAULT NULL,
+                                 fechacierre text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDMatriz" text, "IDPlanta" text, "IDTipoMatriz" text, "FechaInicio" timestamp, "FechaCierre" timestamp,
+               "Error" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_error text := mp_matriz_error(NULL, idplanta, idtipomatriz, "user");
+BEGIN
+    IF v_error IS NOT NULL THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, NULL::text, NULL::timestamp, NULL::timestamp, v_error;
+        RETURN;
+    END IF;
+    RETURN QUERY
+    INSERT INTO matriz AS m (id_planta, id_tipo_matriz, fecha_inicio, fecha_cierre)
+    VALUES (idplanta::int, idtipomatriz::int, fechainicio::timestamp, fechacierre::timestamp)
+    RETURNING m.id_matriz::text, m.id_planta::text, m.id_tipo_matriz::text, m.fecha_inicio, m.fecha_cierre, NULL::text;
+END
+$$;
+
+CREATE FUNCTION mp_update_matriz(idmatriz text DEFAULT NULL, idplanta text DEFAULT NULL, idtipomatriz text DEFAULT NULL,
+                                 fechainicio text DEFAULT NULL, fechacierre text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDMatriz" text, "IDPlanta" text, "IDTipoMatriz" text, "FechaInicio" timestamp, "FechaCierre" timestamp,
+               "Error" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_error text := mp_matriz_error(idmatriz::int, idplanta, idtipomatriz, "user");
+BEGIN
+    IF v_error IS NOT NULL THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, NULL::text, NULL::timestamp, NULL::timestamp, v_error;
+        RETURN;
+    END IF;
+    RETURN QUERY
+    UPDATE matriz AS m SET id_planta = idplanta::int, id_tipo_matriz = idtipomatriz::int,
+        fecha_inicio = to_timestamp(fechainicio, 'MM-DD-YYYY'), fecha_cierre = to_timestamp(fechacierre, 'MM-DD-YYYY')
+    WHERE m.id_matriz IN (SELECT x.id_matriz FROM mp_matrices_de("user") x) AND m.id_matriz::text = idmatriz
+    RETURNING m.id_matriz::text, m.id_planta::text, m.id_tipo_matriz::text, m.fecha_inicio, m.fecha_cierre, NULL::text;
+END
+$$;
+
+-- Una fila sin Error: borrada.
+CREATE FUNCTION mp_delete_matriz(idmatriz text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("Error" text) LANGUAGE sql AS $$
+    UPDATE matriz m SET eliminado = true
+    WHERE m.id_matriz IN (SELECT x.id_matriz FROM mp_matrices_de($2) x) AND m.id_matriz::text = $1
+    RETURNING NULL::text
+$$;
+
+CREATE FUNCTION mp_temas_filtro(idpais text, idtipomatriz text, tema text, eliminado text)
+RETURNS SETOF tema LANGUAGE sql AS $$
+    SELECT t.* FROM tema t
+    WHERE t.id_pais::text = $1 AND t.id_tipo_matriz::text = $2 AND (NULLIF($3, '') IS NULL OR t.nombre ILIKE '%' || $3 || '%')
+      AND t.eliminado = (COALESCE($4, '0') = '1')
+$$;
+
+CREATE FUNCTION mp_get_temas(idpais text DEFAULT NULL, idtipomatriz text DEFAULT NULL, tema text DEFAULT NULL,
+                             eliminado text DEFAULT '0', pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
+RETURNS TABLE ("IDTema" text, "IDPais" text, "IDTipoMatriz" text, "Tema" text, "Orden" text, "Eliminado" boolean) LANGUAGE sql AS $$
+    SELECT t.id_tema::text, t.id_pais::text, t.id_tipo_matriz::text, t.nombre, t.orden::text, t.eliminado
+    FROM mp_temas_filtro($1, $2, $3, $4) t
+    ORDER BY t.orden LIMIT $6::int OFFSET ($5::int - 1) * $6::int
+$$;
+
+CREATE FUNCTION mp_get_temas_count(idpais text DEFAULT NULL, idtipomatriz text DEFAULT NULL, tema text DEFAULT NULL,
+                                   eliminado text DEFAULT '0', pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_temas_filtro($1, $2, $3, $4)
+$$;
+
+CREATE FUNCTION mp_planta_temas_filtro(idplanta text, idtipomatriz text, idmatriz text, eliminado text)
+RETURNS TABLE (id_planta_tema int, id_planta int, id_matriz int, id_tema int, id_pais int, id_tipo_matriz int, nombre text,
+               orden int, eliminado boolean) LANGUAGE sql AS $$
+    SELECT pt.id_planta_tema, pt.id_planta, pt.id_matriz, t.id_tema, t.id_pais, t.id_tipo_matriz, t.nombre, t.orden, pt.eliminado
+    FROM planta_tema pt JOIN tema t USING (id_tema)
+    WHERE pt.id_planta::text = $1 AND (NULLIF($2, '') IS NULL OR t.id_tipo_matriz::text = $2)
+      AND (NULLIF($3, '') IS NULL OR pt.id_matriz::text = $3) AND pt.eliminado = (COALESCE($4, '0') = '1')
+$$;
+
+-- Dos llamadores: la búsqueda (por planta; sin IDPlanta en sus filas) y FindOne (IDPlantaTema y User; solo
+-- IDPlantaTema, IDPlanta, IDTema e IDMatriz).
+CREATE FUNCTION mp_get_planta_temas(idplanta text DEFAULT NULL, idtipomatriz text DEFAULT NULL, idmatriz text DEFAULT NULL,
+                                    eliminado text DEFAULT '0', pagina text DEFAULT '1', paginaresultados text DEFAULT '10',
+                                    idplantatema text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlantaTema" text, "IDPlanta" text, "IDTema" text, "IDPais" text, "IDMatriz" text, "IDTipoMatriz" text,
+               "Tema" text, "Orden" text, "Eliminado" boolean) LANGUAGE sql AS $$
+    SELECT pt.id_planta_tema::text, NULL, pt.id_tema::text, pt.id_pais::text, pt.id_matriz::text, pt.id_tipo_matriz::text,
+           pt.nombre, pt.orden::text, pt.eliminado
+    FROM mp_planta_temas_filtro($1, $2, $3, $4) pt
+    WHERE $7 IS NULL
+    UNION ALL
+    (SELECT pt.id_planta_tema::text, pt.id_planta::text, pt.id_tema::text, NULL, pt.id_matriz::text, NULL, NULL, NULL, NULL
+    FROM planta_tema pt JOIN mp_plantas_de($8) p USING (id_planta)
+    WHERE pt.id_planta_tema::text = $7 AND NOT pt.eliminado)
+    ORDER BY 8, 1
+    LIMIT $6::int OFFSET ($5::int - 1) * $6::int
+$$;
+
+CREATE FUNCTION mp_get_planta_temas_count(idplanta text DEFAULT NULL, idtipomatriz text DEFAULT NULL, idmatriz text DEFAULT NULL,
+                                          eliminado text DEFAULT '0', pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_planta_temas_filtro($1, $2, $3, $4)
+$$;
+
+-- IDTema: un id o varios separados por comas; temas del país y del tipo de la matriz, en una planta del usuario.
+CREATE FUNCTION mp_create_planta_temas(idtema text DEFAULT NULL, idplanta text DEFAULT NULL, idmatriz text DEFAULT NULL,
+                                       "user" text DEFAULT NULL)
+RETURNS TABLE ("Success" text, "Error" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_matriz matriz;
+    v_pais int;
+    v_temas int[];
+BEGIN
+    SELECT m.* INTO v_matriz FROM mp_matrices_de("user") m WHERE m.id_matriz::text = idmatriz AND m.id_planta::text = idplanta;
+    IF v_matriz.id_matriz IS NULL THEN
+        RETURN QUERY SELECT '0', 'unable to find "matriz" in "planta"';
+        RETURN;
+    END IF;
+    SELECT up.id_pais INTO v_pais FROM planta p JOIN empresa e USING (id_empresa) JOIN usuario_pais up USING (id_usuario_pais)
+    WHERE p.id_planta = v_matriz.id_planta;
+    v_temas := ARRAY(SELECT trim(x) FROM unnest(string_to_array(idtema, ',')) x WHERE trim(x) <> '');
+    IF cardinality(v_temas) = 0 OR EXISTS (
+        SELECT 1 FROM unnest(v_temas) x LEFT JOIN tema t ON t.id_tema = x
+        WHERE t.id_tema IS NULL OR t.eliminado OR t.id_pais <> v_pais OR t.id_tipo_matriz <> v_matriz.id_tipo_matriz
+    ) THEN
+        RETURN QUERY SELECT '0', 'invalid "tema" for "matriz"';
+        RETURN;
+    END IF;
+    INSERT INTO planta_tema (id_planta, id_matriz, id_tema)
+    SELECT v_matriz.id_planta, v_matriz.id_matriz, x FROM unnest(v_temas) x
+    WHERE NOT EXISTS (SELECT 1 FROM planta_tema pt WHERE pt.id_matriz = v_matriz.id_matriz AND pt.id_tema = x AND NOT pt.eliminado);
+    RETURN QUERY SELECT '1', NULL::text;
+END
+$$;
+
+CREATE FUNCTION mp_delete_planta_temas(idplantatema text DEFAULT NULL, "user" text DEFAULT NULL)
+RETURNS TABLE ("IDPlantaTema" text, "IDPlanta" text, "IDTema" text, "IDMatriz" text) LANGUAGE sql AS $$
+    UPDATE planta_tema pt SET eliminado = true
+    WHERE pt.id_planta IN (SELECT id_planta FROM mp_plantas_de($2)) AND pt.id_planta_tema::text = $1
+    RETURNING pt.id_planta_tema::text, pt.id_planta::text, pt.id_tema::text, pt.id_matriz::text
+$$;
