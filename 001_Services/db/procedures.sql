@@ -609,3 +609,215 @@ RETURNS TABLE ("IDPlantaTema" text, "IDPlanta" text, "IDTema" text, "IDMatriz" t
     WHERE pt.id_planta IN (SELECT id_planta FROM mp_plantas_de($2)) AND pt.id_planta_tema::text = $1
     RETURNING pt.id_planta_tema::text, pt.id_planta::text, pt.id_tema::text, pt.id_matriz::text
 $$;
+
+-- Normas de una matriz, sus obligaciones y adjuntos (NormasController)
+
+-- Los filtros de NormaGetRequest; Eliminado 1: las normas que dejaron la matriz.
+CREATE FUNCTION mp_normas_filtro(idmatriz text, idtema text, idalcance text, idpais text, idregion text, idprovincia text,
+                                 idmunicipio text, nombrenorma text, idautoridadaplicacion text, idalcanceautapp text,
+                                 idpaisautapp text, idregionautapp text, idprovinciaautapp text, idmunicipioautapp text,
+                                 eliminado text)
+RETURNS SETOF norma_matriz LANGUAGE sql AS $$
+    SELECT nm.* FROM norma_matriz nm
+    JOIN norma_base nb USING (id_norma_base)
+    LEFT JOIN organismo o ON o.id_organismo = nb.id_organismo
+    WHERE nm.id_matriz::text = $1
+      AND ($2 IS NULL OR nm.id_tema::text = $2) AND ($3 IS NULL OR nm.id_alcance::text = $3)
+      AND ($4 IS NULL OR nm.id_pais::text = $4) AND ($5 IS NULL OR nm.id_region::text = $5)
+      AND ($6 IS NULL OR nm.id_provincia::text = $6) AND ($7 IS NULL OR nm.id_municipio::text = $7)
+      AND (NULLIF($8, '') IS NULL OR nb.nombre ILIKE '%' || $8 || '%')
+      AND ($9 IS NULL OR nb.id_organismo::text = $9) AND ($10 IS NULL OR o.id_alcance::text = $10)
+      AND ($11 IS NULL OR o.id_pais::text = $11) AND ($12 IS NULL OR o.id_region::text = $12)
+      AND ($13 IS NULL OR o.id_provincia::text = $13) AND ($14 IS NULL OR o.id_municipio::text = $14)
+      AND (nm.fecha_baja IS NOT NULL) = (COALESCE($15, '0') = '1')
+$$;
+
+CREATE FUNCTION mp_get_normas(idmatriz text DEFAULT NULL, idtema text DEFAULT NULL, idalcance text DEFAULT NULL,
+                              idpais text DEFAULT NULL, idregion text DEFAULT NULL, idprovincia text DEFAULT NULL,
+                              idmunicipio text DEFAULT NULL, nombrenorma text DEFAULT NULL, idautoridadaplicacion text DEFAULT NULL,
+                              idalcanceautapp text DEFAULT NULL, idpaisautapp text DEFAULT NULL, idregionautapp text DEFAULT NULL,
+                              idprovinciaautapp text DEFAULT NULL, idmunicipioautapp text DEFAULT NULL, eliminado text DEFAULT '0',
+                              page text DEFAULT '1', pagesize text DEFAULT '15')
+RETURNS TABLE ("IDNormaMatriz" text, "IDNormaBase" text, "IDAlcance" text, "IDPais" text, "IDRegion" text, "IDProvincia" text,
+               "IDMunicipio" text, "IDOrganismoEmisor" text, "IDAutoridadAplicacion" text, "IDUsuarioPais" text, "Norma" text,
+               "Descripcion" text, "ObligacionesCant" text, "Alcance" text, "Pais" text, "Region" text, "Provincia" text,
+               "Municipio" text, "Organismo" text, "Tema" text, "FechaAlta" timestamp, "FechaBaja" timestamp, "Archivo" text) LANGUAGE sql AS $$
+    SELECT nm.id_norma_matriz::text, nb.id_norma_base::text, nm.id_alcance::text, nm.id_pais::text, nm.id_region::text,
+           nm.id_provincia::text, nm.id_municipio::text, nb.id_organismo::text, nb.id_organismo::text, e.id_usuario_pais::text,
+           nb.nombre, nb.descripcion,
+           (SELECT count(*) FROM norma_matriz_obligacion x WHERE x.id_norma_matriz = nm.id_norma_matriz AND x.fecha_baja IS NULL)::text,
+           a.nombre, p.nombre, r.nombre, v.nombre, m.nombre, o.nombre, t.nombre, nm.fecha_alta, nm.fecha_baja, nb.archivo::text
+    FROM mp_normas_filtro($1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15) nm
+    JOIN norma_base nb USING (id_norma_base)
+    JOIN alcance a ON a.id_alcance = nm.id_alcance
+    JOIN tema t ON t.id_tema = nm.id_tema
+    JOIN matriz mz ON mz.id_matriz = nm.id_matriz
+    JOIN planta pl ON pl.id_planta = mz.id_planta
+    JOIN empresa e ON e.id_empresa = pl.id_empresa
+    LEFT JOIN organismo o ON o.id_organismo = nb.id_organismo
+    LEFT JOIN pais p ON p.id_pais = nm.id_pais
+    LEFT JOIN region r ON r.id_region = nm.id_region
+    LEFT JOIN provincia v ON v.id_provincia = nm.id_provincia
+    LEFT JOIN municipio m ON m.id_municipio = nm.id_municipio
+    ORDER BY nm.id_norma_matriz
+    LIMIT $17::int OFFSET ($16::int - 1) * $17::int
+$$;
+
+CREATE FUNCTION mp_get_normas_count(idmatriz text DEFAULT NULL, idtema text DEFAULT NULL, idalcance text DEFAULT NULL,
+                                    idpais text DEFAULT NULL, idregion text DEFAULT NULL, idprovincia text DEFAULT NULL,
+                                    idmunicipio text DEFAULT NULL, nombrenorma text DEFAULT NULL, idautoridadaplicacion text DEFAULT NULL,
+                                    idalcanceautapp text DEFAULT NULL, idpaisautapp text DEFAULT NULL, idregionautapp text DEFAULT NULL,
+                                    idprovinciaautapp text DEFAULT NULL, idmunicipioautapp text DEFAULT NULL, eliminado text DEFAULT '0',
+                                    page text DEFAULT NULL, pagesize text DEFAULT NULL)
+RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
+    SELECT count(*)::text FROM mp_normas_filtro($1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15)
+$$;
+
+-- Las mismas normas agrupadas por alcance, lugar y tema; Total: cuántos grupos hay.
+CREATE FUNCTION mp_get_grupos_normas(idmatriz text DEFAULT NULL, idtema text DEFAULT NULL, idalcance text DEFAULT NULL,
+                                     idpais text DEFAULT NULL, idregion text DEFAULT NULL, idprovincia text DEFAULT NULL,
+                                     idmunicipio text DEFAULT NULL, nombrenorma text DEFAULT NULL, idautoridadaplicacion text DEFAULT NULL,
+                                     idalcanceautapp text DEFAULT NULL, idpaisautapp text DEFAULT NULL, idregionautapp text DEFAULT NULL,
+                                     idprovinciaautapp text DEFAULT NULL, idmunicipioautapp text DEFAULT NULL, eliminado text DEFAULT '0',
+                                     page text DEFAULT '1', pagesize text DEFAULT '15')
+RETURNS TABLE ("IDAlcance" text, "IDPais" text, "IDRegion" text, "IDProvincia" text, "IDMunicipio" text, "IDTema" text,
+               "Alcance" text, "Pais" text, "Region" text, "Provincia" text, "Municipio" text, "Tema" text, "Total" text) LANGUAGE sql AS $$
+    SELECT g.id_alcance::text, g.id_pais::text, g.id_region::text, g.id_provincia::text, g.id_municipio::text, g.id_tema::text,
+           a.nombre, p.nombre, r.nombre, v.nombre, m.nombre, t.nombre, (count(*) OVER ())::text
+    FROM (SELECT DISTINCT nm.id_alcance, nm.id_pais, nm.id_region, nm.id_provincia, nm.id_municipio, nm.id_tema
+          FROM mp_normas_filtro($1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15) nm) g
+    JOIN alcance a ON a.id_alcance = g.id_alcance
+    JOIN tema t ON t.id_tema = g.id_tema
+    LEFT JOIN pais p ON p.id_pais = g.id_pais
+    LEFT JOIN region r ON r.id_region = g.id_region
+    LEFT JOIN provincia v ON v.id_provincia = g.id_provincia
+    LEFT JOIN municipio m ON m.id_municipio = g.id_municipio
+    ORDER BY a.nivel, p.nombre, r.nombre, v.nombre, m.nombre, t.nombre
+    LIMIT $17::int OFFSET ($16::int - 1) * $17::int
+$$;
+
+-- Importa la norma base a la matriz para un alcance y su lugar (una llamada por alcance de cada municipio de la
+-- planta): solo si la norma es de ese alcance y de ese lugar, el tema está entre los elegidos para la matriz, y
+-- no está ya. Sus obligaciones vienen con ella.
+CREATE FUNCTION mp_import_normas(idmatriz text DEFAULT NULL, idnormabase text DEFAULT NULL, idtema text DEFAULT NULL,
+                                 idpais text DEFAULT NULL, idregion text DEFAULT NULL, idprovincia text DEFAULT NULL,
+                                 idmunicipio text DEFAULT NULL, idalcance text DEFAULT NULL, plantatemasids text DEFAULT NULL)
+RETURNS TABLE ("Id" text, "TipoNorma" text, "OrganismoEmisor" text, "Alcance" text, "Descripcion" text, "Nombre" text) LANGUAGE plpgsql AS $$
+DECLARE
+    v_id int;
+BEGIN
+    INSERT INTO norma_matriz (id_matriz, id_norma_base, id_tema, id_alcance, id_pais, id_region, id_provincia, id_municipio)
+    SELECT idmatriz::int, nb.id_norma_base, COALESCE(idtema::int, nb.id_tema), nb.id_alcance,
+           idpais::int, idregion::int, idprovincia::int, idmunicipio::int
+    FROM norma_base nb
+    WHERE nb.id_norma_base::text = idnormabase AND nb.id_alcance::text = idalcance
+      AND (nb.id_region IS NULL OR nb.id_region::text = idregion)
+      AND (nb.id_provincia IS NULL OR nb.id_provincia::text = idprovincia)
+      AND (nb.id_municipio IS NULL OR nb.id_municipio::text = idmunicipio)
+      AND COALESCE(idtema, nb.id_tema::text) = ANY (string_to_array(plantatemasids, ','))
+      AND NOT EXISTS (
+          SELECT 1 FROM norma_matriz x
+          WHERE x.id_matriz::text = idmatriz AND x.id_norma_base = nb.id_norma_base AND x.id_alcance = nb.id_alcance
+            AND x.fecha_baja IS NULL AND x.id_pais IS NOT DISTINCT FROM idpais::int
+            AND x.id_region IS NOT DISTINCT FROM idregion::int AND x.id_provincia IS NOT DISTINCT FROM idprovincia::int
+            AND x.id_municipio IS NOT DISTINCT FROM idmunicipio::int)
+    RETURNING id_norma_matriz INTO v_id;
+    IF v_id IS NULL THEN
+        RETURN;
+    END IF;
+    INSERT INTO norma_matriz_obligacion (id_norma_matriz, id_obligacion)
+    SELECT v_id, ob.id_obligacion FROM obligacion_base ob WHERE ob.id_norma_base::text = idnormabase;
+    RETURN QUERY
+    SELECT v_id::text, tn.nombre, o.nombre, a.nombre, nb.descripcion, nb.nombre
+    FROM norma_base nb JOIN tipo_norma tn USING (id_tipo_norma) JOIN alcance a USING (id_alcance)
+    LEFT JOIN organismo o ON o.id_organismo = nb.id_organismo
+    WHERE nb.id_norma_base::text = idnormabase;
+END
+$$;
+
+CREATE FUNCTION mp_find_norma_matriz(idnormamatriz text DEFAULT NULL)
+RETURNS TABLE ("IDNormaMatriz" text, "IDNormaBase" text, "IDAlcance" text, "IDUsuarioPais" text, "Norma" text,
+               "FechaAlta" timestamp, "FechaBaja" timestamp, "Archivo" text) LANGUAGE sql AS $$
+    SELECT nm.id_norma_matriz::text, nb.id_norma_base::text, nm.id_alcance::text, e.id_usuario_pais::text, nb.nombre,
+           nm.fecha_alta, nm.fecha_baja, nb.archivo::text
+    FROM norma_matriz nm
+    JOIN norma_base nb USING (id_norma_base)
+    JOIN matriz mz ON mz.id_matriz = nm.id_matriz
+    JOIN planta pl ON pl.id_planta = mz.id_planta
+    JOIN empresa e ON e.id_empresa = pl.id_empresa
+    WHERE nm.id_norma_matriz::text = $1
+$$;
+
+-- userId: el id de cliente del dueño. Status 1: hecho.
+CREATE FUNCTION mp_disable_norma(userid text DEFAULT NULL, idnormamatriz text DEFAULT NULL)
+RETURNS TABLE ("Status" text) LANGUAGE sql AS $$
+    WITH baja AS (
+        UPDATE norma_matriz nm SET fecha_baja = now()
+        FROM matriz mz, planta pl, empresa e, usuario_pais up
+        WHERE nm.id_norma_matriz::text = $2 AND nm.fecha_baja IS NULL AND mz.id_matriz = nm.id_matriz
+          AND pl.id_planta = mz.id_planta AND e.id_empresa = pl.id_empresa AND up.id_usuario_pais = e.id_usuario_pais
+          AND up.id_usuario = $1
+        RETURNING nm.id_norma_matriz
+    )
+    SELECT CASE WHEN EXISTS (SELECT 1 FROM baja) THEN '1' ELSE '0' END
+$$;
+
+CREATE FUNCTION mp_disable_obligacion(userid text DEFAULT NULL, idnormamatriz text DEFAULT NULL, idobligacion text DEFAULT NULL)
+RETURNS TABLE ("Status" text) LANGUAGE sql AS $$
+    WITH baja AS (
+        UPDATE norma_matriz_obligacion nmo SET fecha_baja = now()
+        FROM norma_matriz nm, matriz mz, planta pl, empresa e, usuario_pais up
+        WHERE nmo.id_norma_matriz::text = $2 AND nmo.id_obligacion::text = $3 AND nmo.fecha_baja IS NULL
+          AND nm.id_norma_matriz = nmo.id_norma_matriz AND mz.id_matriz = nm.id_matriz AND pl.id_planta = mz.id_planta
+          AND e.id_empresa = pl.id_empresa AND up.id_usuario_pais = e.id_usuario_pais AND up.id_usuario = $1
+        RETURNING nmo.id_obligacion
+    )
+    SELECT CASE WHEN EXISTS (SELECT 1 FROM baja) THEN '1' ELSE '0' END
+$$;
+
+CREATE FUNCTION mp_obligaciones()
+RETURNS TABLE ("IDObligacion" text, "IDNormaMatriz" text, "IDNormaBase" text, "Obligacion" text, "IDTipoOb" text,
+               "Verificaciones" text, "Observaciones" text, "FechaBaja" timestamp, "DeBaja" boolean, "Archivo" boolean) LANGUAGE sql AS $$
+    SELECT nmo.id_obligacion::text, nmo.id_norma_matriz::text, ob.id_norma_base::text, ob.obligacion, ob.id_tipo_ob::text,
+           nmo.verificaciones, nmo.observaciones, nmo.fecha_baja, nmo.fecha_baja IS NOT NULL, nmo.archivo
+    FROM norma_matriz_obligacion nmo JOIN obligacion_base ob USING (id_obligacion)
+$$;
+
+CREATE FUNCTION mp_get_obl_by_norma_matriz(idnormamatriz text DEFAULT NULL, eliminado text DEFAULT '0', page text DEFAULT '1',
+                                           pagesize text DEFAULT '15')
+RETURNS TABLE ("IDObligacion" text, "IDNormaMatriz" text, "IDNormaBase" text, "Obligacion" text, "IDTipoOb" text,
+               "Verificaciones" text, "Observaciones" text, "FechaBaja" timestamp, "DeBaja" boolean, "Archivo" boolean,
+               "Total" text) LANGUAGE sql AS $$
+    SELECT o.*, (count(*) OVER ())::text FROM mp_obligaciones() o
+    WHERE o."IDNormaMatriz" = $1 AND o."DeBaja" = (COALESCE($2, '0') = '1')
+    ORDER BY o."IDObligacion"::int
+    LIMIT $4::int OFFSET ($3::int - 1) * $4::int
+$$;
+
+CREATE FUNCTION mp_get_obl_by_id(idobligacion text DEFAULT NULL, idnormamatriz text DEFAULT NULL)
+RETURNS TABLE ("IDObligacion" text, "IDNormaMatriz" text, "IDNormaBase" text, "Obligacion" text, "IDTipoOb" text,
+               "Verificaciones" text, "Observaciones" text, "FechaBaja" timestamp, "DeBaja" boolean, "Archivo" boolean) LANGUAGE sql AS $$
+    SELECT o.* FROM mp_obligaciones() o WHERE o."IDObligacion" = $1 AND o."IDNormaMatriz" = $2
+$$;
+
+CREATE FUNCTION mp_update_norma_matriz_obl(idobligacion text DEFAULT NULL, idnormamatriz text DEFAULT NULL,
+                                           archivo text DEFAULT NULL, verificaciones text DEFAULT NULL,
+                                           observaciones text DEFAULT NULL)
+RETURNS TABLE ("IDObligacion" text, "IDNormaMatriz" text, "IDNormaBase" text, "Obligacion" text, "IDTipoOb" text,
+               "Verificaciones" text, "Observaciones" text, "FechaBaja" timestamp, "DeBaja" boolean, "Archivo" boolean) LANGUAGE sql AS $$
+    UPDATE norma_matriz_obligacion nmo
+    SET archivo = COALESCE($3::boolean, nmo.archivo), verificaciones = $4, observaciones = $5
+    WHERE nmo.id_obligacion::text = $1 AND nmo.id_norma_matriz::text = $2;
+    SELECT o.* FROM mp_obligaciones() o WHERE o."IDObligacion" = $1 AND o."IDNormaMatriz" = $2
+$$;
+
+-- adjunto: la ruta del archivo; "" lo quita. Result 1: hecho.
+CREATE FUNCTION mp_set_obligacion_adjunto(idobligacion text DEFAULT NULL, idnormamatriz text DEFAULT NULL, adjunto text DEFAULT NULL)
+RETURNS TABLE ("Result" text) LANGUAGE sql AS $$
+    WITH hecho AS (
+        UPDATE norma_matriz_obligacion nmo SET adjunto = NULLIF($3, ''), archivo = (COALESCE($3, '') <> '')
+        WHERE nmo.id_obligacion::text = $1 AND nmo.id_norma_matriz::text = $2
+        RETURNING 1
+    )
+    SELECT count(*)::text FROM hecho
+$$;

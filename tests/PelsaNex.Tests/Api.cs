@@ -28,9 +28,13 @@ namespace PelsaNex.Tests
             var request = new HttpRequestMessage(method, path);
             if (token != null) request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
             if (subEmail != null) request.Headers.Add("Sub-Email", subEmail);
-            if (body != null) request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            if (body != null) request.Content = body as HttpContent ?? new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             return client.SendAsync(request).Result;
         }
+
+        // A multipart form with one file, as a browser uploads it.
+        public static HttpContent File(string name, byte[] bytes) =>
+            new MultipartFormDataContent { { new ByteArrayContent(bytes), "file", name } };
 
         public static string Text(this HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 
