@@ -252,11 +252,16 @@ RETURNS SETOF planta LANGUAGE sql AS $$
     SELECT p.* FROM planta p JOIN mp_empresas_de($1) e USING (id_empresa) WHERE NOT p.eliminado
 $$;
 
+CREATE FUNCTION mp_empresas_filtro(uuid text, idempresa text, empresa text)
+RETURNS SETOF empresa LANGUAGE sql AS $$
+    SELECT e.* FROM mp_empresas_de($1) e
+    WHERE (NULLIF($2, '') IS NULL OR e.id_empresa::text = $2) AND (NULLIF($3, '') IS NULL OR e.nombre ILIKE '%' || $3 || '%')
+$$;
+
 CREATE FUNCTION mp_get_empresas("user" text DEFAULT NULL, idempresa text DEFAULT NULL, empresa text DEFAULT NULL,
                                 pagina text DEFAULT '1', paginaresultados text DEFAULT '10')
 RETURNS TABLE ("IDEmpresa" text, "Empresa" text, "IDUsuarioPais" text, "Logo" text) LANGUAGE sql AS $$
-    SELECT e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo FROM mp_empresas_de($1) e
-    WHERE (NULLIF($2, '') IS NULL OR e.id_empresa::text = $2) AND (NULLIF($3, '') IS NULL OR e.nombre ILIKE '%' || $3 || '%')
+    SELECT e.id_empresa::text, e.nombre, e.id_usuario_pais::text, e.logo FROM mp_empresas_filtro($1, $2, $3) e
     ORDER BY e.id_empresa
     LIMIT $5::int OFFSET ($4::int - 1) * $5::int
 $$;
@@ -264,8 +269,7 @@ $$;
 CREATE FUNCTION mp_get_empresas_count("user" text DEFAULT NULL, idempresa text DEFAULT NULL, empresa text DEFAULT NULL,
                                       pagina text DEFAULT NULL, paginaresultados text DEFAULT NULL)
 RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
-    SELECT count(*)::text FROM mp_empresas_de($1) e
-    WHERE (NULLIF($2, '') IS NULL OR e.id_empresa::text = $2) AND (NULLIF($3, '') IS NULL OR e.nombre ILIKE '%' || $3 || '%')
+    SELECT count(*)::text FROM mp_empresas_filtro($1, $2, $3)
 $$;
 
 CREATE FUNCTION mp_get_empresa(idempresa text DEFAULT NULL, "user" text DEFAULT NULL)
@@ -301,13 +305,18 @@ RETURNS TABLE ("IDEmpresa" text) LANGUAGE sql AS $$
     SELECT $1 WHERE NOT EXISTS (SELECT 1 FROM borrada)
 $$;
 
+CREATE FUNCTION mp_plantas_filtro(idplanta text, idempresa text, planta text, direccion text, uuid text)
+RETURNS SETOF planta LANGUAGE sql AS $$
+    SELECT p.* FROM mp_plantas_de($5) p
+    WHERE (NULLIF($1, '') IS NULL OR p.id_planta::text = $1) AND (NULLIF($2, '') IS NULL OR p.id_empresa::text = $2)
+      AND (NULLIF($3, '') IS NULL OR p.nombre ILIKE '%' || $3 || '%') AND (NULLIF($4, '') IS NULL OR p.direccion ILIKE '%' || $4 || '%')
+$$;
+
 CREATE FUNCTION mp_get_plantas(idplanta text DEFAULT NULL, idempresa text DEFAULT NULL, planta text DEFAULT NULL,
                                direccion text DEFAULT NULL, "user" text DEFAULT NULL, pagina text DEFAULT '1',
                                paginaresultados text DEFAULT '10')
 RETURNS TABLE ("IDPlanta" text, "IDEmpresa" text, "Planta" text, "Direccion" text) LANGUAGE sql AS $$
-    SELECT p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion FROM mp_plantas_de($5) p
-    WHERE (NULLIF($1, '') IS NULL OR p.id_planta::text = $1) AND (NULLIF($2, '') IS NULL OR p.id_empresa::text = $2)
-      AND (NULLIF($3, '') IS NULL OR p.nombre ILIKE '%' || $3 || '%') AND (NULLIF($4, '') IS NULL OR p.direccion ILIKE '%' || $4 || '%')
+    SELECT p.id_planta::text, p.id_empresa::text, p.nombre, p.direccion FROM mp_plantas_filtro($1, $2, $3, $4, $5) p
     ORDER BY p.id_planta
     LIMIT $7::int OFFSET ($6::int - 1) * $7::int
 $$;
@@ -316,9 +325,7 @@ CREATE FUNCTION mp_get_plantas_count(idplanta text DEFAULT NULL, idempresa text 
                                      direccion text DEFAULT NULL, "user" text DEFAULT NULL, pagina text DEFAULT NULL,
                                      paginaresultados text DEFAULT NULL)
 RETURNS TABLE ("Total" text) LANGUAGE sql AS $$
-    SELECT count(*)::text FROM mp_plantas_de($5) p
-    WHERE (NULLIF($1, '') IS NULL OR p.id_planta::text = $1) AND (NULLIF($2, '') IS NULL OR p.id_empresa::text = $2)
-      AND (NULLIF($3, '') IS NULL OR p.nombre ILIKE '%' || $3 || '%') AND (NULLIF($4, '') IS NULL OR p.direccion ILIKE '%' || $4 || '%')
+    SELECT count(*)::text FROM mp_plantas_filtro($1, $2, $3, $4, $5)
 $$;
 
 CREATE FUNCTION mp_get_planta(idplanta text DEFAULT NULL, "user" text DEFAULT NULL)
