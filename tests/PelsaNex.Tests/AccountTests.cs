@@ -49,7 +49,7 @@ namespace PelsaNex.Tests
         {
             var user = User.Active("Argentina");
             user.Bill(("Argentina", "Active", 3, 2), ("Argentina", "Active", 1, 0), ("España", "Cancelled", 9, 9));
-            var plan = user.Send(HttpMethod.Post, "api/user-plan", new { }).Json();
+            var plan = user.Send(HttpMethod.Post, "api/user-plan").Json();
             Assert.Equal("active", (string)plan["Status"]);
             var argentina = plan["Services"].Single();
             Assert.Equal("Argentina", (string)argentina["Pais"]);
@@ -63,7 +63,7 @@ namespace PelsaNex.Tests
         public void ProductsAreThoseOfTheTokensClientId()
         {
             var user = User.Active("España");
-            var products = user.Send(HttpMethod.Get, "api/user-products", new { }).Json();
+            var products = user.Send(HttpMethod.Get, "api/user-products").Json();
             Assert.Equal(user.ClientId.ToString(), (string)products["clientid"]);
             Assert.Equal("España", (string)products["products"]["product"].Single()["configoptions"]["configoption"][0]["value"]);
         }

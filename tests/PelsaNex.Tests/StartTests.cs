@@ -51,13 +51,13 @@ namespace PelsaNex.Tests
         [InlineData("GET", "api/planta-temas")]
         [InlineData("GET", "api/pais")]
         [InlineData("GET", "api/niveles2?idPais=1")]
-        [InlineData("GET", "api/user/alcances", "{}")]
+        [InlineData("GET", "api/user/alcances")]
         [InlineData("POST", "api/user-plan")]
-        [InlineData("GET", "api/user-products", "{}")]
+        [InlineData("GET", "api/user-products")]
         [InlineData("GET", "api/matrices/1/normas")]
-        public void WithoutTokenEveryControllerAnswersUnauthorized(string method, string path, string body = null)
+        public void WithoutTokenEveryControllerAnswersUnauthorized(string method, string path)
         {
-            var response = Api.Send(new HttpMethod(method), path, body: body);
+            var response = Api.Send(new HttpMethod(method), path);
             Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
             Assert.Equal("Authentication failed", (string)response.Json()["Message"]);
         }
