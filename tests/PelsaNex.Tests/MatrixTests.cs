@@ -89,6 +89,8 @@ namespace PelsaNex.Tests
             Assert.Equal(HttpStatusCode.NotFound, User.Active("Argentina").Send(HttpMethod.Get, "api/planta-temas/" + first).StatusCode);
             Assert.Equal("OK", (string)user.Send(HttpMethod.Delete, "api/planta-temas/" + first).Json());
             Assert.Equal(HttpStatusCode.NotFound, user.Send(HttpMethod.Get, "api/planta-temas/" + first).StatusCode);
+            foreach (var method in new[] { HttpMethod.Get, HttpMethod.Delete })
+                Assert.Equal("Input string was not in a correct format.", (string)user.Send(method, "api/planta-temas/x").Json()["Message"]);
             Assert.Equal(2, (int)user.Send(HttpMethod.Get, "api/matrices").Json()["Data"].Single()["TemasActivos"]);
             Assert.Equal("Residuos", (string)user.Send(HttpMethod.Get, "api/planta-temas?Eliminado=1&IDPlanta=" + plant).Json()["Data"].Single()["Tema"]);
         }

@@ -116,7 +116,7 @@ namespace PelsaNex.Controllers
             }
             catch (Exception ex)
             {
-                return ResponseHelper.error(ex.ToString(), null, HttpStatusCode.InternalServerError);
+                return ResponseHelper.error(ex.Message, null, HttpStatusCode.InternalServerError);
             }
         }
 
@@ -152,7 +152,7 @@ namespace PelsaNex.Controllers
             }
             catch (Exception ex)
             {
-                return ResponseHelper.error(ex.ToString(), null, HttpStatusCode.InternalServerError);
+                return ResponseHelper.error(ex.Message, null, HttpStatusCode.InternalServerError);
             }
         }
     }
