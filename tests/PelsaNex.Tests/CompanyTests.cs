@@ -100,8 +100,9 @@ namespace PelsaNex.Tests
             var userCountry = (string)user.Sync().Json()["Countries"].Single()["IDUsuarioPais"];
             var byPlant = user.Send(HttpMethod.Get, "api/plantas/" + plant + "/alcances?IDUsuarioPais=" + userCountry).Json()["Alcances"];
             Assert.Equal(new[] { "La Plata", "Rosario" }, byPlant.Select(x => (string)x["Municipio"]));
-            var all = user.Send(HttpMethod.Get, "api/user/alcances", new { IDUsuarioPais = userCountry, IDPlanta = 0 }).Json()["Alcances"];
+            var all = user.Send(HttpMethod.Get, "api/user/alcances?IDPlanta=0&IDUsuarioPais=" + userCountry).Json()["Alcances"];
             Assert.Equal(new[] { "Santa Fe", "Buenos Aires" }.OrderBy(x => x), all.Select(x => (string)x["Provincia"]).OrderBy(x => x));
+            Assert.Empty(user.Send(HttpMethod.Get, "api/user/alcances").Json()["Alcances"]);
         }
     }
 }

@@ -25,13 +25,13 @@ namespace PelsaNex.Controllers
         /// <returns>Alcance list</returns>
         /// <response code="200">Successfully response</response>
         /// <response code="401">Not authorized operation</response>
-        public object GetAlcance([FromBody]AlcanceGetRequest request)
+        public object GetAlcance([FromUri]AlcanceGetRequest request)
         {
             var claimUser = auth();
             if (claimUser == null)
                 return ResponseHelper.error(MessageHelper.ERROR_AUTH_FAILED, null, HttpStatusCode.Unauthorized);
 
-            var alcances = UserService.GetAlcance(request.IDUsuarioPais, request.IDPlanta);
+            var alcances = UserService.GetAlcance(request?.IDUsuarioPais ?? 0, request?.IDPlanta ?? 0);
 
             alcances.ForEach(alc => alc.Error = null);
             return new UserAlcanceResponse { Alcances = alcances, Request = request };            
