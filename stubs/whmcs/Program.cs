@@ -5,6 +5,7 @@
 // and their order addons; tests and people trying the API by hand use it, nothing else:
 //   POST /stand-in/clients {"id": 7, "email": "a@b.c", "products": [{"name": "Matrices Pro", "status": "Active",
 //        "pais": "Argentina", "orderid": 70, "addons": [{"name": "Matriz", "qty": 1}]}]}
+// A client with no products gets no product list, which WHMCSService.InferStatus reads as inactive.
 // Usage: dotnet WhmcsStandIn.dll PORT IDENTIFIER SECRET
 using System.Collections.Concurrent;
 using System.Net;
@@ -88,7 +89,7 @@ JsonNode Answer(HttpListenerRequest request)
             return new JsonObject
             {
                 ["result"] = "success", ["clientid"] = query["clientid"], ["totalresults"] = products.Count,
-                ["products"] = new JsonObject { ["product"] = products }
+                ["products"] = products.Count == 0 ? new JsonObject() : new JsonObject { ["product"] = products }
             };
         case "GetOrderAddons":
             var addons = new JsonArray();

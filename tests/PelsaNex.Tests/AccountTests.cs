@@ -57,6 +57,12 @@ namespace PelsaNex.Tests
             Assert.Equal(1 + 2, (int)argentina["MunicipiosContratado"]);
             Assert.Equal(6, (int)argentina["MatricesDisponibles"]);
             Assert.Equal(3, (int)argentina["MunicipiosDisponibles"]);
+
+            // Billing holds no products any more: the plan is empty and the next sync locks the user out.
+            user.Bill();
+            Assert.Equal("inactive", (string)user.Send(HttpMethod.Post, "api/user-plan").Json()["Status"]);
+            Assert.Equal("inactive", (string)user.Sync().Json()["Status"]);
+            Assert.Equal(HttpStatusCode.Unauthorized, user.Send(HttpMethod.Get, "api/pais").StatusCode);
         }
 
         [Fact]

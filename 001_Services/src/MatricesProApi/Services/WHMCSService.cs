@@ -73,7 +73,7 @@ namespace PelsaNex.Services
             UserPlanResponse result = new UserPlanResponse();
             result.Status = STATUS_ACTIVE;
             var productResult = GetUserProducts(userId);
-            List<WCPRMPP> products = productResult.products.product;
+            List<WCPRMPP> products = productResult.products?.product ?? new List<WCPRMPP>();
             var services = GenerateUserPlan(userId, products);
             result.Services = services;
             if(services.Count <= 0)
@@ -149,7 +149,7 @@ namespace PelsaNex.Services
         public static List<string> GetCountriesFromProducts(WhmcsClientsProductsResponseModel products, ProductStatus status)
         {
             var list = new List<string>();
-            products.products.product.ForEach(product =>
+            products.products?.product?.ForEach(product =>
             {
                 var isActive = ACTIVE_PRODUCT_STATUS.Equals(product.status);
                 if ((isActive && status.HasFlag(ProductStatus.Active) ||
