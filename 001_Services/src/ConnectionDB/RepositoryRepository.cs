@@ -35,7 +35,7 @@ namespace PelsaNex.Repositories
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
     }
