@@ -73,7 +73,7 @@ namespace PelsaNex.Services
             UserPlanResponse result = new UserPlanResponse();
             result.Status = STATUS_ACTIVE;
             var productResult = GetUserProducts(userId);
-            List<WCPRMPP> products = productResult.products?.product ?? new List<WCPRMPP>();
+            List<WhmcsProduct> products = productResult.products?.product ?? new List<WhmcsProduct>();
             var services = GenerateUserPlan(userId, products);
             result.Services = services;
             if(services.Count <= 0)
@@ -83,7 +83,7 @@ namespace PelsaNex.Services
             return result;
         }
 
-        private static List<UserPlan> GenerateUserPlan(string id, List<WCPRMPP> userProducts)
+        private static List<UserPlan> GenerateUserPlan(string id, List<WhmcsProduct> userProducts)
         {
             List<UserPlan> userPlans = new List<UserPlan>();
             foreach (var product in userProducts)
@@ -182,7 +182,7 @@ namespace PelsaNex.Services
             return UsuarioRepository.Register(request);
         }
 
-        public static string GetCountryFromProductConfig(WCPRMPP product)
+        public static string GetCountryFromProductConfig(WhmcsProduct product)
         {
             var config = product.configoptions.configoption.Find(
                                 config => config.option.Equals("Pais") || config.option.Equals("País")

@@ -15,7 +15,7 @@ namespace PelsaNex.Reposotories
         public List<WhmcsProductConfigOption> configoption { get; set; }
     }
 
-    public class WCPRMPP
+    public class WhmcsProduct
     {
         public long id { get; set; }
         public long clientid { get; set; }
@@ -28,15 +28,15 @@ namespace PelsaNex.Reposotories
         public WhmcsProductConfigOptions configoptions { get; set; }
     }
 
-    public class WCPRMP
+    public class WhmcsProducts
     {
-        public List<WCPRMPP> product { get; set; }
+        public List<WhmcsProduct> product { get; set; }
     }
 
     public class WhmcsClientsProductsResponseModel:WhmcsBaseModel
     {
         public string clientid { get; set; }
         public int totalresults { get; set; }
-        public WCPRMP products { get; set; }
+        public WhmcsProducts products { get; set; }
     }
 }
