@@ -26,8 +26,7 @@ namespace PelsaNex.Services
             string path = Path.Combine(pathDirectory, carpeta3, carpeta2, carpeta1, file);
 
             // Devuelve el puntero al pdf y su nombre
-            string pdfName = file;
-            return new Tuple<MemoryStream, string>(new MemoryStream(System.IO.File.ReadAllBytes(@path)), pdfName);
+            return new Tuple<MemoryStream, string>(new MemoryStream(System.IO.File.ReadAllBytes(path)), file);
         }
     }
 }

@@ -23,8 +23,6 @@ namespace PelsaNex.Controllers
         [Route("api/user-status")]
         public UserStatus GetUserStatus([FromBody] RequestModel request)
         {
-            var authToken = GetToken();
-
             return WHMCSService.SyncUserStatus(GetToken(), request.Email);
         }
 

@@ -30,13 +30,11 @@ namespace PelsaNex.Helpers
                 };
             }
 
-            var tatata = new HttpResponseMessage
+            return new HttpResponseMessage
             {
                 Content = new StringContent(JsonConvert.SerializeObject(response), Encoding.UTF8, "application/json"),
                 StatusCode = statusCode
             };
-
-            return tatata;
         }
 
         public static object success(string message, HttpStatusCode statusCode = HttpStatusCode.OK, string mediaType = "application/json")
