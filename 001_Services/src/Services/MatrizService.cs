@@ -125,7 +125,7 @@ namespace PelsaNex.Services
 
                 if (result == null)
                 {
-                    throw new Exception(string.Format(MessageHelper.ERROR_UPDATE_RESOURCE, "Matriz", matriz.IDMatriz.ToString().EncryptText()));
+                    throw new Exception(string.Format(MessageHelper.ERROR_UPDATE_RESOURCE, "Matriz", matriz.IDMatriz.EncryptText()));
                 }
 
                 return result;

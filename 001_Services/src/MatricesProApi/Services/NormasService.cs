@@ -244,7 +244,7 @@ namespace PelsaNex.Services
                     PaginaResultados = 999
                 }, uuid);
 
-                string plantaTemasIds = String.Join(",", ((List<dynamic>)plantTemasDBpaginated.Data).Select(x => x.IDTema));
+                string plantaTemasIds = String.Join(",", plantTemasDBpaginated.Data.Select(x => x.IDTema));
 
                 plantAlcances.ForEach((AlcanceEntity plantaAlcance) =>
                 {
