@@ -10,7 +10,6 @@ namespace PelsaNex.Services
         public static List<ResponseModel> GetLevel2(string idPais)
         {
             var list = LevelRepository.GetLevel2(new Level2GetRequest { IDPais = idPais });
-            list.ForEach(item => item.Id = item.Id);
             return list;
         }
 
@@ -21,7 +20,6 @@ namespace PelsaNex.Services
                 IDPais = idPais,
                 IDNivel2 = int.Parse(idNivel2)
             });
-            list.ForEach(item => item.Id = item.Id);
             return list;
         }
 
@@ -32,7 +30,6 @@ namespace PelsaNex.Services
                 IDPais = int.Parse(idPais),
                 IDNivel3 = int.Parse(idNivel3)
             });
-            list.ForEach(item => item.Id = item.Id);
             return list;
         }
         public static ResponseModel FindOneLevel2(string idPais, int idNivel2)
@@ -42,7 +39,6 @@ namespace PelsaNex.Services
                 IDPais = idPais,
                 IDNivel2 = idNivel2
             });
-            list.ForEach(item => item.Id = item.Id);
             if (list == null || list.Count == 0) return null;
             return list[0];
         }
