@@ -3,7 +3,6 @@ using PelsaNex.Models;
 using PelsaNex.Reposotories;
 using System.Collections.Generic;
 using System.Web;
-using PelsaNex.Reposotories;
 
 namespace PelsaNex.Services
 {

@@ -11,7 +11,7 @@ namespace PelsaNex
         {
             config.EnableCors();
 
-            var conf = @System.AppDomain.CurrentDomain.BaseDirectory + "//FilesLogs//Log.txt";
+            var conf = System.AppDomain.CurrentDomain.BaseDirectory + "//FilesLogs//Log.txt";
             ConfigLog(conf);
 
             // Web API configuration and services
