@@ -512,8 +512,8 @@ namespace PelsaNex.Services
                 if (idNormaMatriz == null || idNormaMatriz.Length <= 0) return ValidateOwnership.NormaMatrizNotFound;
 
                 dynamic norma = FindOneByNormaMatriz(idNormaMatriz);
-                var normaMatrizExists = norma is NormasFindErrors || norma == null || norma.FechaBaja != null;
-                if (normaMatrizExists) return ValidateOwnership.NormaMatrizNotFound;
+                var normaMatrizNotFound = norma is NormasFindErrors || norma == null || norma.FechaBaja != null;
+                if (normaMatrizNotFound) return ValidateOwnership.NormaMatrizNotFound;
 
                 dynamic normasObligaciones = GetObligacionesByNormaMatriz(idNormaMatriz, new ObligacionesGetRequestModel
                 {
@@ -558,8 +558,8 @@ namespace PelsaNex.Services
                 if (idNormaMatriz == null || idNormaMatriz.Length <= 0) return ValidateOwnership.NormaMatrizNotFound;
 
                 dynamic norma = FindOneByNormaMatriz(idNormaMatriz);
-                var normaMatrizExists = norma is NormasFindErrors || norma == null || norma.FechaBaja != null;
-                if (normaMatrizExists) return ValidateOwnership.NormaMatrizNotFound;
+                var normaMatrizNotFound = norma is NormasFindErrors || norma == null || norma.FechaBaja != null;
+                if (normaMatrizNotFound) return ValidateOwnership.NormaMatrizNotFound;
 
                 UserEntity currentUser = UserService.GetUserBySubject(subject);
                 if (currentUser == null) return ValidateOwnership.InternalServerError;
