@@ -20,7 +20,7 @@ namespace PelsaNex.Controllers
         [Route("api/countries")]
         public List<ResponseModel> GetCountries()
         {
-            I("GetCountries");
+            LogInformation("GetCountries");
 
             List<ResponseModel> result = PaisService.GetCountries();
 
@@ -34,7 +34,7 @@ namespace PelsaNex.Controllers
         [Route("api/types")]
         public GenericSearchResponse GetTipoNormas(RequestModel request)
         {
-            I("GetTipoNorma");
+            LogInformation("GetTipoNorma");
 
             List<Entities.TipoNorma.TipoNormaEntity> ListaTipoNormas = NormasService.GetTipoNormas(request.Pais);
             return Repositories.GenericSearchService.MakeResponse(request, new List<object>(ListaTipoNormas), ListaTipoNormas.Count);
@@ -47,7 +47,7 @@ namespace PelsaNex.Controllers
         [Route("api/alcances")]
         public HttpResponseMessage GetListaAlcances([FromUri]Models.TipoAlcance.AlcanceSearchRequest request)
         {
-            I("GetListaAlcances");
+            LogInformation("GetListaAlcances");
 
             string idPais = request?.IDPais;
             if (string.IsNullOrEmpty(idPais)) { return Request.CreateResponse<string>(HttpStatusCode.BadRequest, "Faltan el dato Nombre Pais"); }
@@ -63,7 +63,7 @@ namespace PelsaNex.Controllers
         [Route("api/level2")]
         public List<ResponseModel> GetLevel2(RequestModel request)
         {
-            I("GetProvinciaNombre");
+            LogInformation("GetProvinciaNombre");
             return ProvinciasService.GetLevel2(request.Pais);
         }
 
@@ -74,7 +74,7 @@ namespace PelsaNex.Controllers
         [Route("api/level3")]
         public List<ResponseModel> GetLevel3(RequestModel request)
         {
-            I("GetLevel3");
+            LogInformation("GetLevel3");
 
             return MunicipioService.GetLevel3(request.Pais, request.Level2);
         }
@@ -86,7 +86,7 @@ namespace PelsaNex.Controllers
         [Route("api/level4")]
         public List<ResponseModel> GetLevel4(RequestModel request)
         {
-            I("GetLevel4");
+            LogInformation("GetLevel4");
 
             return MunicipioService.GetLevel4(request.Pais, request.Level2, request.Level3);
         }
@@ -100,7 +100,7 @@ namespace PelsaNex.Controllers
         [Route("api/autoridad-aplicacion")]
         public List<OrganismoResponseModel> GetIssuer([FromUri]OrganismoRequestModel request)
         {
-            I("GetIssuer");
+            LogInformation("GetIssuer");
             return OrganismoService.GetIssuer(request);
         }
     }

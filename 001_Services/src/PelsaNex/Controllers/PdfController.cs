@@ -28,7 +28,7 @@ namespace PelsaNex.Controllers
         [Route("api/pdf")]
         public HttpResponseMessage Get(string id)
         {
-            I("GetPDF");
+            LogInformation("GetPDF");
             
             var result = PdfService.getPdf(id);
             var response = Request.CreateResponse(HttpStatusCode.OK);

@@ -10,7 +10,7 @@ namespace PelsaNex.Controllers.ControllerBase
 {
     public class ApiControllerBase : ApiController
     {
-        protected void I(string message)
+        protected void LogInformation(string message)
         {
             Log.Information(message);
         }

@@ -173,7 +173,7 @@ namespace PelsaNex.Controllers
                     return ResponseHelper.error("Invalid parameter 'idNormaMatriz'", null, HttpStatusCode.BadRequest);
                 }
                 else if (res == ValidateOwnership.InternalServerError) {
-                    I("ValidateOwnership internal server error");
+                    LogInformation("ValidateOwnership internal server error");
                     return ResponseHelper.error("Internal Server Error", null, HttpStatusCode.InternalServerError);
                 }
 
@@ -223,7 +223,7 @@ namespace PelsaNex.Controllers
                     return ResponseHelper.error("Invalid parameter 'idNormaMatriz'", null, HttpStatusCode.BadRequest);
                 }
                 else if (res == ValidateOwnership.InternalServerError) {
-                    I("ValidateObligacionOwnership internal server error");
+                    LogInformation("ValidateObligacionOwnership internal server error");
                     return ResponseHelper.error("Internal Server Error", null, HttpStatusCode.InternalServerError);
                 }
 
@@ -280,7 +280,7 @@ namespace PelsaNex.Controllers
                     return ResponseHelper.error("Invalid parameter 'idNormaMatriz'", null, HttpStatusCode.BadRequest);
                 }
                 else if (res == ValidateOwnership.InternalServerError) {
-                    I("ValidateObligacionOwnership internal server error");
+                    LogInformation("ValidateObligacionOwnership internal server error");
                     return ResponseHelper.error("Internal Server Error", null, HttpStatusCode.InternalServerError);
                 }
 
@@ -317,7 +317,7 @@ namespace PelsaNex.Controllers
                     return ResponseHelper.error("Invalid parameter 'idNormaMatriz'", null, HttpStatusCode.BadRequest);
                 }
                 else if (res == ValidateOwnership.InternalServerError) {
-                    I("ValidateObligacionOwnership internal server error");
+                    LogInformation("ValidateObligacionOwnership internal server error");
                     return ResponseHelper.error("Internal Server Error", null, HttpStatusCode.InternalServerError);
                 }
 
