@@ -1,6 +1,6 @@
 // Stand-in for the WHMCS billing API (billing is not rebuilt here). It answers the three actions that the API's
 // WHMCSRepository calls: GetClientsDetails (by email), GetClientsProducts (by clientid) and, on the extended URL,
-// GetOrderAddons (by orderid), in the JSON shapes of 001_Services/src/models/PelsaNex/Models, from what it holds.
+// GetOrderAddons (by orderid), in the JSON shapes of 001_Services/src/PelsaNex/Models, from what it holds.
 // It starts holding nothing, so every user is unpaid. Its own call adds (or replaces) a client with its products
 // and their order addons; tests and people trying the API by hand use it, nothing else:
 //   POST /stand-in/clients {"id": 7, "email": "a@b.c", "products": [{"name": "Matrices Pro", "status": "Active",
