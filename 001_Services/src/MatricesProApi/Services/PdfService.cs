@@ -16,14 +16,11 @@ namespace PelsaNex.Services
             String file = folder1 + ".pdf";
             id_normativa = id_normativa / 20;
             int folder2 = (int)(id_normativa % 20);
-            string carpeta1 = folder2.ToString();
             id_normativa = id_normativa / 20;
             int folder3 = (int)(id_normativa % 20);
-            string carpeta2 = folder3.ToString();
             id_normativa = id_normativa / 20;
             int folder4 = (int)(id_normativa % 20);
-            string carpeta3 = folder4.ToString();
-            string path = Path.Combine(pathDirectory, carpeta3, carpeta2, carpeta1, file);
+            string path = Path.Combine(pathDirectory, folder4.ToString(), folder3.ToString(), folder2.ToString(), file);
 
             // Devuelve el puntero al pdf y su nombre
             return new Tuple<MemoryStream, string>(new MemoryStream(System.IO.File.ReadAllBytes(path)), file);
