@@ -36,7 +36,7 @@ namespace PelsaNex.Tests
             Assert.NotNull(blank.Json()["Errors"]["Empresa"]);
 
             var missing = user.Send(HttpMethod.Post, "api/empresas", new { Logo = "x.png" });
-            Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, missing.StatusCode);
             Assert.StartsWith("Missing parameter 'Empresa'", (string)missing.Json()["Message"]);
 
             var other = User.Active("España");
@@ -63,6 +63,12 @@ namespace PelsaNex.Tests
             var patched = user.Send(Patch, "api/plantas/" + id, new { Direccion = "Calle 2" }).Json();
             Assert.Equal("Calle 2", (string)patched["Direccion"]);
             Assert.Equal("Planta Norte", (string)patched["Planta"]);
+            foreach (var (method, path) in new[] { (Patch, "api/plantas/" + id), (HttpMethod.Post, "api/plantas"), (HttpMethod.Post, "api/plantas/" + id + "/alcance") })
+            {
+                var bodiless = user.Send(method, path);
+                Assert.Equal(HttpStatusCode.BadRequest, bodiless.StatusCode);
+                Assert.Equal("No body has been sent.", (string)bodiless.Json()["Message"]);
+            }
 
             var other = User.Active("Argentina");
             var refused = other.Send(HttpMethod.Post, "api/plantas", new { IDEmpresa = company, Planta = "", Direccion = "" });

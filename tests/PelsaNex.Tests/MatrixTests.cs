@@ -33,6 +33,7 @@ namespace PelsaNex.Tests
             var missing = user.Send(HttpMethod.Post, "api/matrices", new { IDPlanta = plant, IDPais = "1", FechaInicio = "01-15-2026" });
             Assert.Equal(HttpStatusCode.BadRequest, missing.StatusCode);
             Assert.NotNull(missing.Json()["Errors"]["IDTipoMatriz"]);
+            Assert.Equal(HttpStatusCode.BadRequest, user.Send(HttpMethod.Post, "api/matrices").StatusCode);
             var other = User.Active("Argentina");
             Assert.Equal(HttpStatusCode.BadRequest, PostMatrix(other, plant, "2").StatusCode);
 

@@ -111,7 +111,7 @@ namespace PelsaNex.Services
             // Control del body.
             if (request == null || (request.Planta == null && request.Direccion == null))
             {
-                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.NotFound);
+                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.BadRequest);
             }
 
             var param = new Dictionary<string, string>();

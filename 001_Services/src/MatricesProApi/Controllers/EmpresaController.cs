@@ -68,7 +68,7 @@ namespace PelsaNex.Controllers
 
             if (request == null || request.Empresa == null || request.Empresa.Length == 0)
             {
-                return ResponseHelper.error("Missing parameter 'Empresa' on body, please add the missing parameter on the body.", null, HttpStatusCode.NotFound);
+                return ResponseHelper.error("Missing parameter 'Empresa' on body, please add the missing parameter on the body.", null, HttpStatusCode.BadRequest);
             }
 
             var company = EmpresaService.CreateEmpresa(request, decodedToken.Subject);

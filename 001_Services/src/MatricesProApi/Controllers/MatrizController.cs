@@ -86,7 +86,7 @@ namespace PelsaNex.Controllers
 
             if (request == null)
             {
-                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.NotFound);
+                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.BadRequest);
             }
 
             try

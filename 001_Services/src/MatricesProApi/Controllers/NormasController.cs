@@ -71,6 +71,9 @@ namespace PelsaNex.Controllers
             if (token == null) {
                 return ResponseHelper.error(MessageHelper.ERROR_AUTH_FAILED, null, HttpStatusCode.Unauthorized);
             }
+            if (request == null) {
+                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.BadRequest);
+            }
             var importRes = NormasService.ImportNormas(token.Subject, idMatriz, request.IDNormaBase, request.IDTema);
             if (importRes is NormasImportErrors) {
                 return ResponseHelper.error(String.Format(MessageHelper.ERROR_IMPORT_NORMAS, importRes), null, HttpStatusCode.BadRequest);

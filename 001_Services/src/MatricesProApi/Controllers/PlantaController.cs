@@ -64,7 +64,7 @@ namespace PelsaNex.Controllers
             }
 
             if (request == null)            
-                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.NotFound);
+                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.BadRequest);
             
             var plant = PlantaService.Create(request, decodedToken.Subject);
 
@@ -194,6 +194,9 @@ namespace PelsaNex.Controllers
             {
                 return BadRequest(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Planta", idPlanta));
             }
+
+            if (request == null)
+                return ResponseHelper.error(MessageHelper.ERROR_NO_BODY, null, HttpStatusCode.BadRequest);
 
             var activeCountry = PaisService.GetCountries().Find(x => x.Id == request.IDPais);
             

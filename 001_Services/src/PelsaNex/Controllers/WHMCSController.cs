@@ -51,7 +51,7 @@ namespace PelsaNex.Controllers
                 return ResponseHelper.error(MessageHelper.ERROR_AUTH_FAILED, null, HttpStatusCode.Unauthorized);
             }
 
-            if (!(request.first_name.Length > 0 && request.last_name.Length > 0 && request.email.Length > 0) ||
+            if (request == null || !(request.first_name.Length > 0 && request.last_name.Length > 0 && request.email.Length > 0) ||
             !(request.uuid.Length > 0))
             {
                 return ResponseHelper.error(MessageHelper.ERROR_EMPTY_FIELD, null, HttpStatusCode.NotFound);
