@@ -53,6 +53,8 @@ namespace PelsaNex.Tests
 
             Assert.Equal(HttpStatusCode.NoContent, user.Send(HttpMethod.Delete, "api/matrices/" + id).StatusCode);
             var gone = user.Send(HttpMethod.Get, "api/matrices/" + id);
+            Assert.Equal(HttpStatusCode.NotFound, gone.StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, user.Send(HttpMethod.Delete, "api/matrices/" + id).StatusCode);
             Assert.StartsWith("Unable to find the resource Matriz", (string)gone.Json()["Message"]);
             PostMatrix(user, plant, "3").EnsureSuccessStatusCode();
         }

@@ -165,7 +165,7 @@ namespace PelsaNex.Controllers
                 MatrizEntity matrizesEntity = MatrizService.FindOne(idMatriz, token.Subject);
                 if (matrizesEntity == null)
                 {
-                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", EncryptService.EncryptText( idMatriz)), null, HttpStatusCode.InternalServerError);
+                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", EncryptService.EncryptText( idMatriz)), null, HttpStatusCode.NotFound);
                 }
 
                 return matrizesEntity;
@@ -209,7 +209,7 @@ namespace PelsaNex.Controllers
                 var matrizEntity = MatrizService.FindOne(idMatriz, token.Subject);
                 if (matrizEntity == null)
                 {
-                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", EncryptService.EncryptText( idMatriz)), null, HttpStatusCode.InternalServerError);
+                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", EncryptService.EncryptText( idMatriz)), null, HttpStatusCode.NotFound);
                 }
 
                 matrizEntity = (MatrizEntity)MatrizService.Update(matrizEntity, request, token.Subject);
@@ -249,7 +249,7 @@ namespace PelsaNex.Controllers
 
                 if (matrizEntity == null)
                 {
-                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", idMatriz), null, HttpStatusCode.InternalServerError);
+                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_FIND_RESOURCE, "Matriz", idMatriz), null, HttpStatusCode.NotFound);
                 }
 
                 if (!MatrizService.Delete(matrizEntity.IDMatriz, token.Subject))

@@ -126,7 +126,7 @@ namespace PelsaNex.Repositories
                 Debug.WriteLine(e.Message);
                 return null;
             }
-            catch (Exception e)
+            catch (FormatException e)
             {
                 Debug.WriteLine(e.Message);
                 return null;
