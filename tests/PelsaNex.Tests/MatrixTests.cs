@@ -96,6 +96,7 @@ namespace PelsaNex.Tests
                 Assert.Equal("Input string was not in a correct format.", (string)user.Send(method, "api/planta-temas/x").Json()["Message"]);
             Assert.Equal(2, (int)user.Send(HttpMethod.Get, "api/matrices").Json()["Data"].Single()["TemasActivos"]);
             Assert.Equal("Residuos", (string)user.Send(HttpMethod.Get, "api/planta-temas?Eliminado=1&IDPlanta=" + plant).Json()["Data"].Single()["Tema"]);
+            Assert.Equal("OK", (string)user.Send(HttpMethod.Post, "api/planta-temas", new { IDPlanta = plant, IDMatriz = matrix, IDTema = 1 }).Json());
         }
     }
 }

@@ -49,16 +49,16 @@ namespace PelsaNex.Repositories
         {
             string idTema = "";
 
-            Type dynamicType = request.IDTema.GetType();
+            Type dynamicType = request.IDTema?.GetType();
             
             if(dynamicType == typeof(JArray))
             {
                 var temasList = (request.IDTema as JArray).ToObject<List<string>>();
                 idTema = string.Join(",", temasList);
             }
-            else if(dynamicType == typeof(string))
+            else if(dynamicType != null)
             {
-                idTema = (string)request.IDTema;
+                idTema = request.IDTema.ToString();
             }
             
             var storedProcedure = new TemasPostStoredProcedure()
@@ -103,7 +103,7 @@ namespace PelsaNex.Repositories
             
             var responses =  RequestRepository.Request<TemasGetSpResponse, PlantasTemasEntity>("MP_DELETE_PLANTA_TEMAS", storedProcedure);
 
-            return true;
+            return responses.Count > 0;
         }
 	}
 }
