@@ -62,7 +62,7 @@ namespace PelsaNex.Services
             }
             catch (Exception e)
             {
-                return new List<AlcanceEntity>();
+                throw;
             }
         }
 
@@ -74,7 +74,7 @@ namespace PelsaNex.Services
             }
             catch (Exception e)
             {
-                return null;
+                throw;
             }
         }
 

@@ -82,7 +82,7 @@ namespace PelsaNex.Reposotories
             catch (SqlException e)
             {
                 Debug.WriteLine(e.Message);
-                return null;
+                throw;
             }
         }
     }
