@@ -294,7 +294,10 @@ namespace PelsaNex.Controllers
                 var attachment_path = GenerateObligacionAttachmentFileLocation(token.Subject, idNormaMatriz, idObligacion);
                 attachment.SaveAs(attachment_path);
 
-                NormasService.SetObligacionAdjunto(idObligacion, idNormaMatriz, attachment_path);
+                if (!NormasService.SetObligacionAdjunto(idObligacion, idNormaMatriz, attachment_path)) {
+                    File.Delete(attachment_path);
+                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_UPDATE_RESOURCE, "Obligacion", idObligacion), null, HttpStatusCode.InternalServerError);
+                }
                 return ResponseHelper.success("OK", HttpStatusCode.OK);
             } catch (Exception e) {
                 return ResponseHelper.error("Internal Server Error" + e.Message, null, HttpStatusCode.InternalServerError);
@@ -331,6 +334,9 @@ namespace PelsaNex.Controllers
 
                 if (NormasService.SetObligacionAdjunto(idObligacion, idNormaMatriz, "")) {
                     File.Delete(attachment_path);
+                }
+                else {
+                    return ResponseHelper.error(string.Format(MessageHelper.ERROR_UPDATE_RESOURCE, "Obligacion", idObligacion), null, HttpStatusCode.InternalServerError);
                 }
 
                 return ResponseHelper.success("OK", HttpStatusCode.OK);
