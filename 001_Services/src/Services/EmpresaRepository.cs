@@ -147,7 +147,7 @@ namespace PelsaNex.Repositories
 
             var result = RequestRepository.Request<ResultEntity>("CM_EMPRESA_DELETE", storedProcedureModel);
 
-            if (result == null) {
+            if (result == null || result.Count == 0) {
                 return false;
             }
 

@@ -167,7 +167,7 @@ namespace PelsaNex.Repositories
 
             var result = RequestRepository.Request<ResultEntity>("CM_MATRIZ_DELETE", storedProcedureModel);
 
-            if (result == null)
+            if (result == null || result.Count == 0)
             {
                 return false;
             }

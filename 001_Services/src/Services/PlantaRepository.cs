@@ -154,7 +154,7 @@ namespace PelsaNex.Repositories
 
             var result = RequestRepository.Request<ResultEntity>("CM_PLANTA_DELETE", storedProcedureModel);
 
-            if (result == null) {
+            if (result == null || result.Count == 0) {
                 return false;
             }
 
