@@ -34,8 +34,8 @@ namespace PelsaNex.Helpers
             string paramName = "Undefined")
         {
             if (value == null || (
-                    value.GetType() == typeof(System.Array)
-                    && value.Count == 0))
+                    value is System.Array
+                    && value.Length == 0))
             {
                 errors.Add(paramName, MessageHelper.ERROR_EMPTY_FIELD);
                 return true;
